@@ -1,0 +1,14 @@
+using UnityEngine;
+
+public class BloodDestroy : MonoBehaviour {
+
+	// Use this for initialization
+	void Start () {
+		Destroy(gameObject, 0.5f);
+	}
+	
+	// Update is called once per frame
+	void Update () {
+	
+	}
+}
