@@ -8,18 +8,6 @@
  */
 using UnityEngine;
 using System.Collections.Generic;
-/// <summary>
-/// The member names also form PlayerPrefs keys through ToString, so renaming a member changes which
-/// saved purchase is read.
-/// </summary>
-public enum GUN_TYPE
-{
-    M9GUN,
-    HKGUN,
-    M4A1,
-    AK47,
-	SNIPER,
-}
 public class Constants : MonoBehaviour
 {
     /// <summary>
