@@ -20,8 +20,6 @@ public class MainMenuScript : MonoBehaviour {
 	void Start () {
 		Time.timeScale = 1.0f;
 		AdMob.StartAdMob ();
-		PlayerPrefs.SetInt (Constants.GAME_SOUNDS, 1);
-		PlayerPrefs.SetInt (Constants.GAME_MUSIC, 1);
 
 
 		if(!PlayerPrefs.HasKey(Constants.GAME_MUSIC)) {
