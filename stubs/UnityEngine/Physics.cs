@@ -269,6 +269,7 @@ namespace UnityEngine
 		}
 		static void Send(Collider self, Collider other, string message, bool trigger)
 		{
+			if (!message.EndsWith("Exit") && (!self.Live || !other.Live)) return;
 			object arg = other;
 			if (!trigger)
 			{
