@@ -717,6 +717,7 @@ public class TPSA_AI_ZombieBehaviour : MonoBehaviour
         if (AttackTarget != null)
         {
             agent.SetDestination(AttackTarget.position);
+            agent.Resume();
         }
     }
 
