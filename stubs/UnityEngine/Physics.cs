@@ -250,6 +250,7 @@ namespace UnityEngine
 				{
 					Collider a = all[i], b = all[j];
 					if (a.gameObject == b.gameObject || !a.bounds.Intersects(b.bounds)) continue;
+					if (a.attachedRigidbody != null && a.attachedRigidbody == b.attachedRigidbody) continue;
 					bool trigger = a.isTrigger || b.isTrigger;
 					if (!trigger && a.attachedRigidbody == null && b.attachedRigidbody == null && !(a is CharacterController) && !(b is CharacterController)) continue;
 					KeyValuePair<Collider, Collider> pair = new KeyValuePair<Collider, Collider>(a, b);
