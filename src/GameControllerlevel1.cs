@@ -116,7 +116,7 @@ public class GameControllerlevel1 : MonoBehaviour {
 
 
 		//Blood Screen
-		if(Constants.PlayerHealth < Constants.playerTotalHealth / 2 && Constants.TimeForWave > 0.5 && BloodScreenTimer.Toggle()==true)
+		if(Constants.playerTotalHealth < Constants.PlayerHealth / 2 && Constants.TimeForWave > 0.5 && BloodScreenTimer.Toggle()==true)
 		{
 			if(!Constants.isGameSlow)
 				ShowBloodShot ();
