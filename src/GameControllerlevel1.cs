@@ -74,6 +74,8 @@ public class GameControllerlevel1 : MonoBehaviour {
 
 		Constants.isGameOver = false;
 		Constants.EndPointCheck = false;
+		Constants.SuicideCheck = Constants.SuicideCheckNew = Constants.islevelAnim = Constants.isThirdPerson = Constants.NowlevelStarted = Constants.isDied = false;
+		Constants.isTimeLevel = true;
 		pauseBtn.SetActive (false);
 
         Intialize ();
