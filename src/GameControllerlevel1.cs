@@ -74,6 +74,8 @@ public class GameControllerlevel1 : MonoBehaviour {
 
 		Constants.isGameOver = false;
 		Constants.EndPointCheck = false;
+		Constants.SuicideCheck = Constants.SuicideCheckNew = Constants.islevelAnim = Constants.isThirdPerson = Constants.NowlevelStarted = Constants.isDied = false;
+		Constants.isTimeLevel = true;
 		pauseBtn.SetActive (false);
 
         Intialize ();
@@ -116,7 +118,7 @@ public class GameControllerlevel1 : MonoBehaviour {
 
 
 		//Blood Screen
-		if(Constants.PlayerHealth < Constants.playerTotalHealth / 2 && Constants.TimeForWave > 0.5 && BloodScreenTimer.Toggle()==true)
+		if(Constants.playerTotalHealth < Constants.PlayerHealth / 2 && Constants.TimeForWave > 0.5 && BloodScreenTimer.Toggle()==true)
 		{
 			if(!Constants.isGameSlow)
 				ShowBloodShot ();
