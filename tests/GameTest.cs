@@ -1,7 +1,9 @@
 // Shared start of every test: a fresh engine, an empty PlayerPrefs file of its own, and the game's
 // static Constants back at their initial values. Tests run one at a time, as the game keeps static state.
 using System;
+using System.Collections.Generic;
 using System.IO;
+using System.Reflection;
 using UnityEngine;
 using Xunit;
 
@@ -10,12 +12,20 @@ using Xunit;
 public abstract class GameTest : IDisposable
 {
 	readonly string prefs = Path.Combine(Path.GetTempPath(), "sniper-tests", Guid.NewGuid() + ".txt");
+	/// <summary>Constants' static fields as the class first set them, taken before any test runs.</summary>
+	static readonly Dictionary<FieldInfo, object> initialConstants = new Dictionary<FieldInfo, object>();
+
+	static GameTest()
+	{
+		foreach (FieldInfo f in typeof(Constants).GetFields(BindingFlags.Static | BindingFlags.Public | BindingFlags.NonPublic))
+			if (!f.IsLiteral && !f.IsInitOnly) initialConstants[f] = f.GetValue(null);
+	}
 
 	protected GameTest()
 	{
 		Host.Reset();
 		Host.PlayerPrefsPath = prefs;
-		typeof(Constants).TypeInitializer.Invoke(null, null);
+		foreach (KeyValuePair<FieldInfo, object> f in initialConstants) f.Key.SetValue(null, f.Value);
 	}
 
 	public void Dispose()
