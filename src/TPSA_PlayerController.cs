@@ -728,7 +728,7 @@ public class TPSA_PlayerController : MonoBehaviour
 		setPlayerPoints ();
 
 		if ( Physics.Raycast (pDown, PTransform.forward, out coverHit, 0.5f) ) {
-			if ( !Physics.Raycast (pMiddle, PTransform.forward, out coverHit, 0.5f) ) 
+			if ( !Physics.Raycast (pMiddle, PTransform.forward, 0.5f) ) 
 			{
 				IsCrouched = true;
 			}
@@ -829,10 +829,10 @@ public class TPSA_PlayerController : MonoBehaviour
 
 		setPlayerPoints ();
 		// fix for cover close
-		if ( Physics.Raycast (pMiddle, PTransform.forward, out coverHit, 1.7f) ) 
+		if ( Physics.Raycast (pMiddle, PTransform.forward, out hit, 1.7f) ) 
 		{
 			Debug.DrawRay(pMiddle, PTransform.forward, Color.yellow);
-			float hitDistance = Vector3.Distance(PTransform.position, coverHit.point);
+			float hitDistance = Vector3.Distance(PTransform.position, hit.point);
 
 			if ( hitDistance > 2.878f ) {
 				PTransform.Translate(new Vector3(0, 0, 1.2f) * Time.deltaTime);
@@ -1166,7 +1166,7 @@ public class TPSA_PlayerController : MonoBehaviour
 				jumpHeight					= PTransform.position.y + jumpHeight;
 
 				jumpType 					= jType;
-				bool checkMiddleJump	= Physics.Raycast (middle, PTransform.forward, out jumpHit, rayLenght);
+				bool checkMiddleJump	= Physics.Raycast (middle, PTransform.forward, rayLenght);
 				
 				if ( !checkMiddleJump && jumpType == "JumpOver" ) {
 					jumpHeight += 0.8f;
@@ -1180,7 +1180,7 @@ public class TPSA_PlayerController : MonoBehaviour
 					return true;
 				}
 
-				bool checkTopJump	= Physics.Raycast (top, PTransform.forward, out jumpHit, rayLenght);
+				bool checkTopJump	= Physics.Raycast (top, PTransform.forward, rayLenght);
 
 				if ( !checkTopJump && checkMiddleJump && jumpType == "JumpWall" ) {
 					jumpHeight += 4.6f;
