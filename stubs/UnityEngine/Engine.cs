@@ -240,6 +240,14 @@ namespace UnityEngine
 			Time.time += Time.frameDelta;
 			Time.timeSinceLevelLoad += Time.frameDelta;
 
+			foreach (MonoBehaviour mb in Scripts(true))
+			{
+				if (mb.started || !mb.isActiveAndEnabled) continue;
+				mb.started = true;
+				object r = Call(mb, "Start");
+				if (r is IEnumerator) mb.StartCoroutine((IEnumerator)r);
+			}
+
 			fixedAccumulator += Time.frameDelta;
 			while (fixedAccumulator >= Time.fixedDeltaTime - 1e-6f)
 			{
@@ -250,13 +258,6 @@ namespace UnityEngine
 				Time.inFixedStep = false;
 			}
 
-			foreach (MonoBehaviour mb in Scripts(true))
-			{
-				if (mb.started || !mb.isActiveAndEnabled) continue;
-				mb.started = true;
-				object r = Call(mb, "Start");
-				if (r is IEnumerator) mb.StartCoroutine((IEnumerator)r);
-			}
 			Each("Update");
 
 			foreach (MonoBehaviour mb in Scripts(false))
