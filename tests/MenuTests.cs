@@ -118,7 +118,7 @@ public class MenuTests : GameTest
 	static LevelScreen BuildLevelSelection()
 	{
 		LevelScreen s = new LevelScreen();
-		GameObject canvas = new GameObject("Canvas", typeof(Canvas));
+		GameObject canvas = new GameObject("Canvas");
 		LevelSelection script = s.Script = canvas.AddComponent<LevelSelection>();
 		script.Levels = new Sprite[3];
 		for (int i = 0; i < 3; i++) script.Levels[i] = Sprite.Create(null, new Rect(0, 0, 1, 1), Vector2.zero);
@@ -189,7 +189,7 @@ public class MenuTests : GameTest
 
 	static LevelUnlocking BuildLevelGrid()
 	{
-		GameObject canvas = new GameObject("Canvas", typeof(Canvas), typeof(AudioSource));
+		GameObject canvas = new GameObject("Canvas", typeof(AudioSource));
 		LevelUnlocking script = canvas.AddComponent<LevelUnlocking>();
 		script.ClickSound = Clip("Click");
 		script.loadingIMG = Child(canvas, "Loading", false);

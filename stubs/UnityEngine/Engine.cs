@@ -234,8 +234,6 @@ namespace UnityEngine
 		{
 			if (pendingScene != null) LoadPending();
 			Time.frameCount++;
-			Time.unscaledDeltaTime = Host.FrameTime;
-			Time.realtimeSinceStartup += Host.FrameTime;
 			Time.frameDelta = Host.FrameTime * Time.timeScale;
 			Time.time += Time.frameDelta;
 			Time.timeSinceLevelLoad += Time.frameDelta;
@@ -334,25 +332,18 @@ namespace UnityEngine
 		public static float fixedDeltaTime = 0.02f;
 		public static float timeScale = 1f;
 		public static float timeSinceLevelLoad { get; internal set; }
-		public static float unscaledDeltaTime { get; internal set; }
-		public static float realtimeSinceStartup { get; internal set; }
 		public static int frameCount { get; internal set; }
 		internal static void Reset()
 		{
-			time = frameDelta = timeSinceLevelLoad = unscaledDeltaTime = realtimeSinceStartup = 0;
+			time = frameDelta = timeSinceLevelLoad = 0;
 			frameCount = 0; timeScale = 1; fixedDeltaTime = 0.02f; inFixedStep = false;
 		}
 	}
-
-	public enum RuntimePlatform { Android, IPhonePlayer, WindowsEditor }
 
 	public static class Application
 	{
 		public static int loadedLevel { get; internal set; }
 		public static string loadedLevelName { get; internal set; }
-		public static bool isPlaying { get { return true; } }
-		public static bool isEditor { get { return false; } }
-		public static RuntimePlatform platform { get { return RuntimePlatform.Android; } }
 		public static void LoadLevel(string name) { Engine.pendingScene = name; }
 		public static void LoadLevel(int index)
 		{
@@ -366,15 +357,10 @@ namespace UnityEngine
 	{
 		public static void Log(object message) { Host.Write(message == null ? "Null" : message.ToString()); }
 		public static void Log(object message, Object context) { Log(message); }
-		public static void LogWarning(object message) { Host.Write("Warning: " + message); }
-		public static void LogWarning(object message, Object context) { LogWarning(message); }
 		public static void LogError(object message) { Host.Write("Error: " + message); }
 		public static void LogError(object message, Object context) { LogError(message); }
-		public static void LogException(Exception e) { LogError(e.Message); }
 		public static void DrawRay(Vector3 start, Vector3 dir) { }
 		public static void DrawRay(Vector3 start, Vector3 dir, Color color, float duration = 0) { }
-		public static void DrawLine(Vector3 start, Vector3 end) { }
-		public static void DrawLine(Vector3 start, Vector3 end, Color color, float duration = 0) { }
 	}
 
 	public static class PlayerPrefs
@@ -420,26 +406,12 @@ namespace UnityEngine
 			File.WriteAllLines(Path, lines);
 		}
 		public static bool HasKey(string key) { return Values.ContainsKey(key); }
-		public static void DeleteKey(string key) { Values.Remove(key); Save(); }
-		public static void DeleteAll() { Values.Clear(); Save(); }
 		public static void SetInt(string key, int value) { Set(key, value.ToString()); }
 		public static int GetInt(string key) { return GetInt(key, 0); }
 		public static int GetInt(string key, int defaultValue)
 		{
 			string v; int r;
 			return Values.TryGetValue(key, out v) && int.TryParse(v, out r) ? r : defaultValue;
-		}
-		public static void SetFloat(string key, float value) { Set(key, value.ToString(System.Globalization.CultureInfo.InvariantCulture)); }
-		public static float GetFloat(string key, float defaultValue = 0)
-		{
-			string v; float r;
-			return Values.TryGetValue(key, out v) && float.TryParse(v, System.Globalization.NumberStyles.Float, System.Globalization.CultureInfo.InvariantCulture, out r) ? r : defaultValue;
-		}
-		public static void SetString(string key, string value) { Set(key, value); }
-		public static string GetString(string key, string defaultValue = "")
-		{
-			string v;
-			return Values.TryGetValue(key, out v) ? v : defaultValue;
 		}
 	}
 
@@ -449,7 +421,6 @@ namespace UnityEngine
 		public static void InitState(int seed) { rng = new System.Random(seed); }
 		public static int Range(int min, int max) { return max > min ? min + rng.Next(max - min) : min; }
 		public static float Range(float min, float max) { return min + (float)rng.NextDouble() * (max - min); }
-		public static float value { get { return (float)rng.NextDouble(); } }
 		public static Vector3 insideUnitSphere
 		{
 			get
@@ -461,8 +432,6 @@ namespace UnityEngine
 				}
 			}
 		}
-		public static Vector3 onUnitSphere { get { Vector3 v; do v = insideUnitSphere; while (v.sqrMagnitude < 1e-4f); return v.normalized; } }
-		public static Vector2 insideUnitCircle { get { Vector3 v; do v = new Vector3(Range(-1f, 1f), Range(-1f, 1f), 0); while (v.sqrMagnitude > 1); return v; } }
 		public static Quaternion rotation { get { return Quaternion.Euler(Range(0f, 360f), Range(0f, 360f), Range(0f, 360f)); } }
 	}
 
@@ -470,18 +439,15 @@ namespace UnityEngine
 	{
 		public static int width { get; internal set; }
 		public static int height { get; internal set; }
-		public static int sleepTimeout { get; set; }
 		static Screen() { width = 1280; height = 720; }
 	}
 
 	public enum TouchPhase { Began, Moved, Stationary, Ended, Canceled }
 	public struct Touch
 	{
-		public int fingerId { get; set; }
 		public Vector2 position { get; set; }
 		public Vector2 deltaPosition { get; set; }
 		public TouchPhase phase { get; set; }
-		public int tapCount { get; set; }
 	}
 
 	public enum KeyCode
@@ -497,8 +463,8 @@ namespace UnityEngine
 	public static class Input
 	{
 		internal static bool[] mouseHeld = new bool[3], mouseDown = new bool[3], mouseUp = new bool[3];
-		internal static HashSet<KeyCode> keysHeld = new HashSet<KeyCode>(), keysDown = new HashSet<KeyCode>(), keysUp = new HashSet<KeyCode>();
-		internal static HashSet<string> buttonsHeld = new HashSet<string>(), buttonsDown = new HashSet<string>(), buttonsUp = new HashSet<string>();
+		internal static HashSet<KeyCode> keysHeld = new HashSet<KeyCode>(), keysDown = new HashSet<KeyCode>();
+		internal static HashSet<string> buttonsHeld = new HashSet<string>();
 		internal static Dictionary<string, float> axes = new Dictionary<string, float>();
 		internal static List<Touch> touchList = new List<Touch>();
 		public static Vector3 mousePosition { get; internal set; }
@@ -507,19 +473,14 @@ namespace UnityEngine
 		public static bool GetMouseButtonUp(int b) { return mouseUp[b]; }
 		public static bool GetKey(KeyCode k) { return keysHeld.Contains(k); }
 		public static bool GetKeyDown(KeyCode k) { return keysDown.Contains(k); }
-		public static bool GetKeyUp(KeyCode k) { return keysUp.Contains(k); }
 		public static bool GetButton(string name) { return buttonsHeld.Contains(name); }
-		public static bool GetButtonDown(string name) { return buttonsDown.Contains(name); }
-		public static bool GetButtonUp(string name) { return buttonsUp.Contains(name); }
 		public static float GetAxis(string name) { float v; return axes.TryGetValue(name, out v) ? v : 0f; }
-		public static float GetAxisRaw(string name) { return GetAxis(name); }
 		public static int touchCount { get { return touchList.Count; } }
 		public static Touch GetTouch(int index) { return touchList[index]; }
-		public static Touch[] touches { get { return touchList.ToArray(); } }
 		internal static void EndFrame()
 		{
 			for (int i = 0; i < 3; i++) mouseDown[i] = mouseUp[i] = false;
-			keysDown.Clear(); keysUp.Clear(); buttonsDown.Clear(); buttonsUp.Clear();
+			keysDown.Clear();
 		}
 		internal static void Reset()
 		{
@@ -533,9 +494,6 @@ namespace UnityEngine
 
 namespace UnityEngine.SceneManagement
 {
-	public static class SceneManager
-	{
-		public static void LoadScene(string name) { Application.LoadLevel(name); }
-		public static void LoadScene(int index) { Application.LoadLevel(index); }
-	}
+	/// <summary>The wave controllers import this namespace but call nothing in it.</summary>
+	public static class SceneManager { }
 }

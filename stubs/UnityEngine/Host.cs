@@ -31,7 +31,6 @@ namespace UnityEngine
 			Time.Reset();
 			Input.Reset();
 			Physics.Reset();
-			LayerMask.ResetNames();
 			Random.InitState(1);
 			Screen.width = 1280; Screen.height = 720;
 			Application.loadedLevel = -1; Application.loadedLevelName = "";
@@ -42,7 +41,6 @@ namespace UnityEngine
 		}
 
 		public static string PlayerPrefsPath { get { return PlayerPrefs.Path; } set { PlayerPrefs.Path = value; } }
-		public static void ClearPlayerPrefs() { PlayerPrefs.DeleteAll(); }
 
 		public static void RegisterScene(string name, Action build) { Engine.scenes.Add(new KeyValuePair<string, Action>(name, build)); }
 		public static string LoadedScene { get { return Application.loadedLevelName; } }
@@ -68,10 +66,7 @@ namespace UnityEngine
 		/// <summary>A new object that is a prefab from the start, so its scripts never wake.</summary>
 		public static GameObject Prefab(string name) { return MakePrefab(new GameObject(name)); }
 
-		public static void SetScreen(int width, int height) { Screen.width = width; Screen.height = height; }
-		public static void SetLayerName(int layer, string name) { LayerMask.names[layer] = name; }
 
-		public static void MouseMove(Vector2 position) { Input.mousePosition = position; }
 		public static void MouseDown(Vector2 position, int button = 0)
 		{
 			Input.mousePosition = position;
@@ -93,11 +88,11 @@ namespace UnityEngine
 		public static void TapOn(Camera camera, GameObject target) { Tap(ScreenPointOf(camera, target)); }
 
 		public static void KeyDown(KeyCode key) { Input.keysHeld.Add(key); Input.keysDown.Add(key); }
-		public static void KeyUp(KeyCode key) { Input.keysHeld.Remove(key); Input.keysUp.Add(key); }
+		public static void KeyUp(KeyCode key) { Input.keysHeld.Remove(key); }
 		public static void PressKey(KeyCode key) { KeyDown(key); Step(); KeyUp(key); Step(); }
 		public static void SetAxis(string name, float value) { Input.axes[name] = value; }
-		public static void ButtonDown(string name) { Input.buttonsHeld.Add(name); Input.buttonsDown.Add(name); }
-		public static void ButtonUp(string name) { Input.buttonsHeld.Remove(name); Input.buttonsUp.Add(name); }
+		public static void ButtonDown(string name) { Input.buttonsHeld.Add(name); }
+		public static void ButtonUp(string name) { Input.buttonsHeld.Remove(name); }
 		public static void SetTouches(params Touch[] touches) { Input.touchList.Clear(); Input.touchList.AddRange(touches); }
 		public static Touch NewTouch(Vector2 position, TouchPhase phase = TouchPhase.Began, Vector2 delta = default(Vector2))
 		{
@@ -113,9 +108,9 @@ namespace UnityEngine
 		/// <summary>The next OnGUI pass sees a GUILayout button with this label as pressed.</summary>
 		public static void PressGuiButton(string label) { GUI.pressed = label; }
 
-		public static void SetAnimatorState(Animator animator, int layer, string tag, float normalizedTime = 0f, bool inTransition = false, string stateName = null)
+		public static void SetAnimatorState(Animator animator, int layer, string tag, float normalizedTime = 0f, bool inTransition = false)
 		{
-			animator.states[layer] = new AnimatorStateInfo { tag = tag, stateName = stateName ?? tag, normalizedTime = normalizedTime, length = 1f };
+			animator.states[layer] = new AnimatorStateInfo { tag = tag, normalizedTime = normalizedTime };
 			animator.transitions[layer] = inTransition;
 		}
 	}

@@ -6,27 +6,17 @@ using System.Collections.Generic;
 
 namespace UnityEngine
 {
-	public enum WrapMode { Default = 0, Once = 1, Loop = 2, PingPong = 4, ClampForever = 8 }
 	public enum ScaleMode { StretchToFill, ScaleAndCrop, ScaleToFit }
 
 	public class AnimationClip : Object
 	{
 		public float length = 1f;
-		public WrapMode wrapMode;
-		public bool legacy = true;
 	}
 
 	public class Animation : Behaviour
 	{
 		public AnimationClip clip;
-		public bool playAutomatically = true;
-		public WrapMode wrapMode;
-		Dictionary<string, AnimationClip> clips = new Dictionary<string, AnimationClip>();
 		string playing;
-		internal override void ResetEngineState() { clips = new Dictionary<string, AnimationClip>(clips); }
-		public void AddClip(AnimationClip c, string newName) { clips[newName] = c; }
-		public AnimationClip GetClip(string name) { AnimationClip c; return clips.TryGetValue(name, out c) ? c : null; }
-		public int GetClipCount() { return clips.Count; }
 		public bool Play() { return clip != null && Play(clip.name); }
 		public bool Play(string animation)
 		{
@@ -34,7 +24,6 @@ namespace UnityEngine
 			playing = animation;
 			return true;
 		}
-		public void CrossFade(string animation) { Play(animation); }
 		public void CrossFade(string animation, float fadeLength) { Play(animation); }
 		public void Stop() { playing = null; }
 		public void Stop(string name) { if (playing == name) playing = null; }
@@ -46,15 +35,9 @@ namespace UnityEngine
 
 	public struct AnimatorStateInfo
 	{
-		internal string tag, stateName;
+		internal string tag;
 		public float normalizedTime { get; internal set; }
-		public float length { get; internal set; }
 		public int tagHash { get { return Animator.StringToHash(tag ?? ""); } }
-		public int shortNameHash { get { return Animator.StringToHash(stateName ?? ""); } }
-		public int fullPathHash { get { return shortNameHash; } }
-		public int nameHash { get { return shortNameHash; } }
-		public bool IsTag(string t) { return tag == t; }
-		public bool IsName(string n) { return stateName == n; }
 	}
 
 	public class Animator : Behaviour
@@ -69,8 +52,6 @@ namespace UnityEngine
 		internal Dictionary<AvatarIKGoal, float> ikWeights = new Dictionary<AvatarIKGoal, float>();
 		public float lookAtWeight { get; private set; }
 		public Vector3 lookAtPosition { get; private set; }
-		public bool applyRootMotion;
-		public float speed = 1f;
 
 		internal override void ResetEngineState()
 		{
@@ -109,8 +90,6 @@ namespace UnityEngine
 		public void SetBool(int id, bool value) { bools[id] = value; }
 		public bool GetBool(string name) { return GetBool(StringToHash(name)); }
 		public bool GetBool(int id) { bool v; return bools.TryGetValue(id, out v) && v; }
-		public void SetTrigger(string name) { SetBool(name, true); }
-		public void ResetTrigger(string name) { SetBool(name, false); }
 
 		public AnimatorStateInfo GetCurrentAnimatorStateInfo(int layerIndex)
 		{
@@ -126,8 +105,6 @@ namespace UnityEngine
 		public void SetIKPositionWeight(AvatarIKGoal goal, float value) { ikWeights[goal] = value; }
 		public void SetIKRotationWeight(AvatarIKGoal goal, float value) { }
 		public Vector3 GetIKPosition(AvatarIKGoal goal) { Vector3 p; return ikPositions.TryGetValue(goal, out p) ? p : Vector3.zero; }
-		public Quaternion GetIKRotation(AvatarIKGoal goal) { Quaternion q; return ikRotations.TryGetValue(goal, out q) ? q : Quaternion.identity; }
-		public float GetIKPositionWeight(AvatarIKGoal goal) { float w; return ikWeights.TryGetValue(goal, out w) ? w : 0f; }
 
 		/// <summary>The IK pass: scripts on the object get OnAnimatorIK for the base layer each frame.</summary>
 		internal override void EngineUpdate()
@@ -139,11 +116,9 @@ namespace UnityEngine
 	public class AudioClip : Object
 	{
 		public float length { get; private set; }
-		public int samples { get; private set; }
-		public int frequency { get; private set; }
 		public static AudioClip Create(string name, int lengthSamples, int channels, int frequency, bool stream)
 		{
-			return new AudioClip { name = name, samples = lengthSamples, frequency = frequency, length = frequency > 0 ? (float)lengthSamples / frequency : 0 };
+			return new AudioClip { name = name, length = frequency > 0 ? (float)lengthSamples / frequency : 0 };
 		}
 	}
 
@@ -153,11 +128,7 @@ namespace UnityEngine
 		public float volume = 1f;
 		public float pitch = 1f;
 		public bool loop;
-		public bool mute;
-		public bool playOnAwake = true;
-		public float minDistance = 1f;
 		public float maxDistance = 500f;
-		public float spatialBlend;
 		public bool isPlaying { get; private set; }
 		public void Play()
 		{
@@ -169,7 +140,6 @@ namespace UnityEngine
 		public void Pause() { isPlaying = false; }
 		public void PlayOneShot(AudioClip c) { PlayOneShot(c, 1f); }
 		public void PlayOneShot(AudioClip c, float volumeScale) { if (c != null) Host.SoundsPlayed.Add(c.name); }
-		public static void PlayClipAtPoint(AudioClip c, Vector3 position, float volume = 1f) { if (c != null) Host.SoundsPlayed.Add(c.name); }
 	}
 
 	public class Shader : Object
@@ -198,20 +168,13 @@ namespace UnityEngine
 	{
 		public Color color = Color.white;
 		public Shader shader;
-		public Texture mainTexture;
-		public Vector2 mainTextureOffset, mainTextureScale = Vector2.one;
 		public Material(Shader shader) { this.shader = shader; name = shader != null ? shader.name : "Material"; }
-		public Material(Material source) { name = source.name; color = source.color; shader = source.shader; mainTexture = source.mainTexture; }
-		public void SetColor(string property, Color value) { if (property == "_Color") color = value; }
-		public Color GetColor(string property) { return color; }
-		public bool HasProperty(string property) { return property == "_Color"; }
+		public Material(Material source) { name = source.name; color = source.color; shader = source.shader; }
 	}
 
 	public class Renderer : Component
 	{
 		public bool enabled = true;
-		public bool receiveShadows = true;
-		public int sortingOrder;
 		Material[] mats = new Material[0];
 		internal override void ResetEngineState() { mats = Array.ConvertAll(mats, m => m == null ? null : new Material(m)); }
 		public Material material
@@ -219,19 +182,13 @@ namespace UnityEngine
 			get { if (mats.Length == 0) mats = new[] { new Material(Shader.Find("Default")) }; return mats[0]; }
 			set { if (mats.Length == 0) mats = new Material[1]; mats[0] = value; }
 		}
-		public Material sharedMaterial { get { return material; } set { material = value; } }
 		public Material[] materials { get { return mats; } set { mats = value ?? new Material[0]; } }
-		public Material[] sharedMaterials { get { return mats; } set { materials = value; } }
 		public Bounds bounds { get { return new Bounds(transform.position, transform.lossyScale); } }
-		public bool isVisible { get { return enabled && gameObject.activeInHierarchy; } }
 	}
 	public class MeshRenderer : Renderer { }
-	public class SkinnedMeshRenderer : Renderer { public Mesh sharedMesh; }
 	public class SpriteRenderer : Renderer
 	{
-		public Sprite sprite;
 		public Color color = Color.white;
-		public bool flipX, flipY;
 	}
 	public class LineRenderer : Renderer
 	{
@@ -246,7 +203,6 @@ namespace UnityEngine
 			set { while (points.Count < value) points.Add(Vector3.zero); if (points.Count > value) points.RemoveRange(value, points.Count - value); }
 		}
 		public void SetPosition(int index, Vector3 position) { if (index >= 0 && index < points.Count) points[index] = position; }
-		public Vector3 GetPosition(int index) { return points[index]; }
 	}
 
 	public class Mesh : Object
@@ -256,7 +212,6 @@ namespace UnityEngine
 		public Vector2[] uv = new Vector2[0];
 		public Vector3[] normals = new Vector3[0];
 		public Bounds bounds;
-		public int vertexCount { get { return vertices.Length; } }
 		public Mesh() { name = "Mesh"; }
 		public void Clear() { vertices = new Vector3[0]; triangles = new int[0]; uv = new Vector2[0]; normals = new Vector3[0]; }
 		public void RecalculateBounds()
@@ -282,14 +237,12 @@ namespace UnityEngine
 	{
 		Mesh m;
 		public Mesh mesh { get { if (m == null) m = new Mesh(); return m; } set { m = value; } }
-		public Mesh sharedMesh { get { return m; } set { m = value; } }
 	}
 
 	public class TextMesh : Component
 	{
 		public string text = "";
 		public Color color = Color.white;
-		public int fontSize;
 	}
 
 	public class GUITexture : Behaviour
@@ -311,9 +264,5 @@ namespace UnityEngine
 	{
 		public static Color color;
 		public static void DrawSphere(Vector3 center, float radius) { }
-		public static void DrawWireSphere(Vector3 center, float radius) { }
-		public static void DrawLine(Vector3 from, Vector3 to) { }
-		public static void DrawCube(Vector3 center, Vector3 size) { }
-		public static void DrawWireCube(Vector3 center, Vector3 size) { }
 	}
 }

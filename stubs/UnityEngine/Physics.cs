@@ -7,13 +7,12 @@ using System.Collections.Generic;
 namespace UnityEngine
 {
 	public enum ForceMode { Force, Acceleration, Impulse, VelocityChange }
-	public enum CollisionFlags { None = 0, Sides = 1, Above = 2, Below = 4 }
+	public enum CollisionFlags { None = 0 }
 
 	public class Collider : Component
 	{
 		public bool enabled = true;
 		public bool isTrigger;
-		public Material material;
 		/// <summary>The box in the collider's own space.</summary>
 		internal virtual Bounds LocalBox() { return new Bounds(Vector3.zero, Vector3.one); }
 		public Bounds bounds
@@ -30,7 +29,6 @@ namespace UnityEngine
 		}
 		public Rigidbody attachedRigidbody { get { return GetComponentInParent<Rigidbody>(); } }
 		internal bool Live { get { return enabled && !destroyed && gameObject.activeInHierarchy; } }
-		public Vector3 ClosestPointOnBounds(Vector3 p) { return bounds.ClosestPoint(p); }
 	}
 
 	public class BoxCollider : Collider
@@ -38,13 +36,6 @@ namespace UnityEngine
 		public Vector3 center = Vector3.zero;
 		public Vector3 size = Vector3.one;
 		internal override Bounds LocalBox() { return new Bounds(center, size); }
-	}
-
-	public class SphereCollider : Collider
-	{
-		public Vector3 center = Vector3.zero;
-		public float radius = 0.5f;
-		internal override Bounds LocalBox() { return new Bounds(center, Vector3.one * radius * 2); }
 	}
 
 	public class CapsuleCollider : Collider
@@ -61,17 +52,11 @@ namespace UnityEngine
 		}
 	}
 
-	public class MeshCollider : Collider
-	{
-		public Mesh sharedMesh;
-	}
-
 	public class CharacterController : Collider
 	{
 		public Vector3 center = Vector3.zero;
 		public float radius = 0.5f;
 		public float height = 2f;
-		public bool isGrounded { get; private set; }
 		public Vector3 velocity { get; private set; }
 		internal override Bounds LocalBox() { return new Bounds(center, new Vector3(radius * 2, Math.Max(height, radius * 2), radius * 2)); }
 		public CollisionFlags Move(Vector3 motion)
@@ -80,20 +65,16 @@ namespace UnityEngine
 			velocity = Time.deltaTime > 0 ? motion / Time.deltaTime : Vector3.zero;
 			return CollisionFlags.None;
 		}
-		public bool SimpleMove(Vector3 speed) { Move(speed * Time.deltaTime); return isGrounded; }
 	}
 
 	public class Rigidbody : Component
 	{
 		public Vector3 velocity;
-		public Vector3 angularVelocity;
 		public float mass = 1f;
 		public float drag;
-		public float angularDrag = 0.05f;
 		public bool useGravity = true;
 		public bool isKinematic;
 		public bool freezeRotation;
-		public bool detectCollisions = true;
 		public Vector3 position { get { return transform.position; } set { transform.position = value; } }
 		public Quaternion rotation { get { return transform.rotation; } set { transform.rotation = value; } }
 		public void AddForce(Vector3 force) { AddForce(force, ForceMode.Force); }
@@ -123,10 +104,6 @@ namespace UnityEngine
 			float scale = radius > 0 ? 1f - dist / radius : 1f;
 			AddForce(d.normalized * force * scale, mode);
 		}
-		public void MovePosition(Vector3 p) { transform.position = p; }
-		public void MoveRotation(Quaternion r) { transform.rotation = r; }
-		public void Sleep() { velocity = Vector3.zero; }
-		public void WakeUp() { }
 	}
 
 	public struct RaycastHit
@@ -143,8 +120,6 @@ namespace UnityEngine
 	{
 		public Vector3 point { get; set; }
 		public Vector3 normal { get; set; }
-		public Collider thisCollider { get; set; }
-		public Collider otherCollider { get; set; }
 	}
 
 	public class Collision
@@ -153,7 +128,6 @@ namespace UnityEngine
 		public GameObject gameObject { get { return collider.gameObject; } }
 		public Transform transform { get { return collider.transform; } }
 		public Rigidbody rigidbody { get { return collider.attachedRigidbody; } }
-		public Vector3 relativeVelocity { get; internal set; }
 		public ContactPoint[] contacts { get; internal set; }
 	}
 
@@ -226,10 +200,6 @@ namespace UnityEngine
 					if (c.bounds.SqrDistance(Vector3.Lerp(start, end, i / 8f)) <= radius * radius) return true;
 			return false;
 		}
-		public static bool CheckSphere(Vector3 position, float radius, int layerMask = DefaultRaycastLayers)
-		{
-			return OverlapSphere(position, radius, layerMask).Length > 0;
-		}
 
 		/// <summary>One physics step: bodies move by their velocity, then contacts send their messages.</summary>
 		internal static void Simulate(float dt)
@@ -277,12 +247,10 @@ namespace UnityEngine
 				Bounds overlap = self.bounds;
 				Vector3 lo = Vector3.Max(overlap.min, other.bounds.min), hi = Vector3.Min(overlap.max, other.bounds.max);
 				Vector3 point = (lo + hi) / 2;
-				Rigidbody ra = self.attachedRigidbody, rb = other.attachedRigidbody;
 				arg = new Collision
 				{
 					collider = other,
-					relativeVelocity = (rb != null ? rb.velocity : Vector3.zero) - (ra != null ? ra.velocity : Vector3.zero),
-					contacts = new[] { new ContactPoint { point = point, normal = (self.bounds.center - other.bounds.center).normalized, thisCollider = self, otherCollider = other } }
+					contacts = new[] { new ContactPoint { point = point, normal = (self.bounds.center - other.bounds.center).normalized } }
 				};
 			}
 			self.gameObject.SendMessage(message, arg, SendMessageOptions.DontRequireReceiver);
@@ -295,10 +263,6 @@ namespace UnityEngine
 	public class Camera : Behaviour
 	{
 		public float fieldOfView = 60f;
-		public float nearClipPlane = 0.3f;
-		public float farClipPlane = 1000f;
-		public float depth;
-		public int cullingMask = -1;
 		public float aspect { get { return (float)Screen.width / Screen.height; } }
 		public static Camera main
 		{
@@ -328,11 +292,6 @@ namespace UnityEngine
 			float x = v.x / v.z / (t * aspect), y = v.y / v.z / t;
 			return new Vector3((x + 1) / 2 * Screen.width, (y + 1) / 2 * Screen.height, v.z);
 		}
-		public Vector3 WorldToViewportPoint(Vector3 p)
-		{
-			Vector3 s = WorldToScreenPoint(p);
-			return new Vector3(s.x / Screen.width, s.y / Screen.height, s.z);
-		}
 	}
 
 	public class NavMeshAgent : Behaviour
@@ -341,15 +300,12 @@ namespace UnityEngine
 		bool hasGoal;
 		public float speed = 3.5f;
 		public float acceleration = 8f;
-		public float angularSpeed = 120f;
 		public float stoppingDistance;
 		public bool updatePosition = true;
 		public bool updateRotation = true;
 		public bool isStopped;
-		public bool autoBraking = true;
 		public Vector3 velocity { get; private set; }
 		public bool pathPending { get { return false; } }
-		public bool hasPath { get { return hasGoal; } }
 		public Vector3 destination { get { return hasGoal ? goal : transform.position; } set { goal = value; hasGoal = true; } }
 		public bool SetDestination(Vector3 target) { destination = target; return true; }
 		public float remainingDistance { get { return hasGoal ? Vector3.Distance(transform.position, goal) : 0f; } }
@@ -359,8 +315,6 @@ namespace UnityEngine
 		}
 		public void Stop() { isStopped = true; }
 		public void Resume() { isStopped = false; }
-		public void ResetPath() { hasGoal = false; }
-		public void Warp(Vector3 position) { transform.position = position; }
 		internal override void EngineUpdate()
 		{
 			if (!enabled) { velocity = Vector3.zero; return; }

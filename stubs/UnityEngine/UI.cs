@@ -5,9 +5,6 @@ using System.Collections.Generic;
 
 namespace UnityEngine
 {
-	public class Canvas : Behaviour { public int sortingOrder; }
-
-	public class GUIStyle { }
 	public class GUILayoutOption { }
 
 	public static class GUI
@@ -36,30 +33,17 @@ namespace UnityEngine
 		}
 		public static void BeginHorizontal(params GUILayoutOption[] options) { }
 		public static void EndHorizontal() { }
-		public static void BeginVertical(params GUILayoutOption[] options) { }
-		public static void EndVertical() { }
-		public static void Space(float pixels) { }
 	}
 }
 
 namespace UnityEngine.Events
 {
 	public delegate void UnityAction();
-	public delegate void UnityAction<T0>(T0 arg0);
 	public class UnityEvent
 	{
 		readonly List<UnityAction> listeners = new List<UnityAction>();
 		public void AddListener(UnityAction call) { listeners.Add(call); }
-		public void RemoveListener(UnityAction call) { listeners.Remove(call); }
-		public void RemoveAllListeners() { listeners.Clear(); }
 		public void Invoke() { foreach (UnityAction a in listeners.ToArray()) a(); }
-	}
-	public class UnityEvent<T0>
-	{
-		readonly List<UnityAction<T0>> listeners = new List<UnityAction<T0>>();
-		public void AddListener(UnityAction<T0> call) { listeners.Add(call); }
-		public void RemoveAllListeners() { listeners.Clear(); }
-		public void Invoke(T0 arg) { foreach (UnityAction<T0> a in listeners.ToArray()) a(arg); }
 	}
 }
 
@@ -75,12 +59,8 @@ namespace UnityEngine.EventSystems
 	}
 	public class PointerEventData : BaseEventData
 	{
-		public enum InputButton { Left, Right, Middle }
 		public PointerEventData(EventSystem eventSystem) : base(eventSystem) { }
 		public Vector2 position { get; set; }
-		public Vector2 delta { get; set; }
-		public int pointerId { get; set; }
-		public InputButton button { get; set; }
 		public GameObject pointerEnter { get; set; }
 	}
 	public interface IEventSystemHandler { }
@@ -96,32 +76,25 @@ namespace UnityEngine.UI
 	public class Graphic : Behaviour
 	{
 		public Color color = Color.white;
-		public Material material;
-		public RectTransform rectTransform { get { return transform as RectTransform; } }
 	}
 	public class Text : Graphic
 	{
 		public string text = "";
-		public int fontSize = 14;
 	}
 	public class RawImage : Graphic
 	{
 		public Texture texture;
-		public Rect uvRect = new Rect(0, 0, 1, 1);
 	}
 	public class Image : Graphic
 	{
 		public enum Type { Simple, Sliced, Tiled, Filled }
 		public enum FillMethod { Horizontal, Vertical, Radial90, Radial180, Radial360 }
 		public enum Origin360 { Bottom, Right, Top, Left }
-		public Sprite sprite;
 		public Sprite overrideSprite;
 		public Type type;
 		public FillMethod fillMethod;
 		public int fillOrigin;
 		public float fillAmount = 1f;
-		public bool fillClockwise = true;
-		public bool preserveAspect;
 	}
 	public class Selectable : Behaviour { public bool interactable = true; }
 	public class Button : Selectable
@@ -129,9 +102,5 @@ namespace UnityEngine.UI
 		public class ButtonClickedEvent : UnityEngine.Events.UnityEvent { }
 		public ButtonClickedEvent onClick = new ButtonClickedEvent();
 		internal override void ResetEngineState() { onClick = new ButtonClickedEvent(); }
-	}
-	public class Toggle : Selectable
-	{
-		public bool isOn;
 	}
 }
