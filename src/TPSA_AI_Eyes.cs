@@ -4,7 +4,7 @@
  * distance long. frontHits then holds one hit per ray, in order from the left edge to the right.
  * A ray that meets nothing gives its end point, origin plus direction times distance, with no
  * collider, so TPSA_AI_VisionCone can draw the cone's rim and TPSA_AI_ZombieBehaviour can look for
- * a hit on the Player. Rays pass through the zombie's own colliders. The zombie clears Active once
+ * a hit on the Player. The zombie clears Active once
  * it knows where the player is and on death; inactive eyes keep an empty list.
  */
 using UnityEngine;
@@ -18,14 +18,6 @@ public class TPSA_AI_Eyes : MonoBehaviour
     public float distance = 10f;
 
     public List<RaycastHit> frontHits = new List<RaycastHit>();
-
-    private Transform body;    // The zombie whose colliders the rays pass through.
-
-    void Awake()
-    {
-        TPSA_AI_ZombieBehaviour zombie = GetComponentInParent<TPSA_AI_ZombieBehaviour>();
-        body = zombie != null ? zombie.transform : transform;
-    }
 
     void Update()
     {
@@ -43,7 +35,7 @@ public class TPSA_AI_Eyes : MonoBehaviour
             Vector3 dir = Quaternion.AngleAxis(angle, transform.up) * transform.forward;
 
             RaycastHit hit;
-            if (!TPSA_Utils.RaycastIgnoring(origin, dir, distance, body, out hit))
+            if (!Physics.Raycast(origin, dir, out hit, distance))
             {
                 hit = new RaycastHit();
                 hit.point = origin + dir * distance;

@@ -5,8 +5,7 @@
  * has moved, MCamera is put Distance behind the pivot along its view, AimedDistance while aimed,
  * with the pivot lowered by CrouchDrop while crouched, and faces the pivot. AimTarget is then kept
  * where the camera aims: the first thing the view line meets beyond the pivot, or AimDistance
- * beyond it when nothing is there. The character's own colliders do not stop that line. With
- * CanControll off the camera still follows, but the mouse does not turn it.
+ * beyond it when nothing is there. With CanControll off the camera still follows, but the mouse does not turn it.
  */
 using UnityEngine;
 
@@ -34,7 +33,6 @@ public class TPSA_PlayerCamera : MonoBehaviour
     public float AimDistance = 100f;
 
     private float aimX;             // Horizontal orbit angle in degrees.
-    private Transform body;         // The character whose colliders the aim line passes through.
 
     void Awake()
     {
@@ -51,12 +49,6 @@ public class TPSA_PlayerCamera : MonoBehaviour
         Vector3 angles = MCamera.localEulerAngles;
         aimX = angles.y;
         AimY = Mathf.Clamp(angles.x > 180f ? angles.x - 360f : angles.x, MinAimY, MaxAimY);
-
-        if (LookAt != null)
-        {
-            TPSA_PlayerController character = LookAt.GetComponentInParent<TPSA_PlayerController>();
-            body = character != null ? character.transform : LookAt;
-        }
     }
 
     void Update()
@@ -92,7 +84,7 @@ public class TPSA_PlayerCamera : MonoBehaviour
 
         // The line starts at the pivot, so nothing between the camera and the character is aimed at.
         RaycastHit hit;
-        if (TPSA_Utils.RaycastIgnoring(pivot, forward, AimDistance, body, out hit))
+        if (Physics.Raycast(pivot, forward, out hit, AimDistance))
         {
             AimTarget.position = hit.point;
         }
