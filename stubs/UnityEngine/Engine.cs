@@ -33,13 +33,13 @@ namespace UnityEngine
 		}
 
 		/// <summary>Calls a script method by name; exceptions are logged as Unity does, and kept for the host.</summary>
-		internal static object Call(MonoBehaviour b, string name, object arg = null, bool withArg = false)
+		internal static object Call(MonoBehaviour b, string name, object arg = null)
 		{
 			MethodInfo m = FindMethod(b.GetType(), name);
 			if (m == null) return null;
-			return Invoke(b, m, arg, withArg);
+			return Invoke(b, m, arg);
 		}
-		static object Invoke(Component target, MethodInfo m, object arg, bool withArg)
+		static object Invoke(Component target, MethodInfo m, object arg)
 		{
 			object[] args = new object[0];
 			ParameterInfo[] ps = m.GetParameters();
@@ -67,7 +67,7 @@ namespace UnityEngine
 				MethodInfo m = FindMethod(c.GetType(), name);
 				if (m == null) continue;
 				any = true;
-				object r = Invoke(c, m, value, true);
+				object r = Invoke(c, m, value);
 				if (r is IEnumerator) ((MonoBehaviour)c).StartCoroutine((IEnumerator)r);
 			}
 			return any;
