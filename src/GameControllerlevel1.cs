@@ -400,7 +400,7 @@ public class GameControllerlevel1 : MonoBehaviour {
 
     private IEnumerator Levelcompletion()
     {
-        if(Constants.levelid == PlayerPrefs.GetInt(Constants.PLAYER_PREF_LEVELS_UNLOCKED))
+        if(Constants.levelid == PlayerPrefs.GetInt(Constants.PLAYER_PREF_LEVELS_UNLOCKED) && Constants.levelid < 10)
         {
             PlayerPrefs.SetInt(Constants.PLAYER_PREF_LEVELS_UNLOCKED, PlayerPrefs.GetInt(Constants.PLAYER_PREF_LEVELS_UNLOCKED) + 1);
         }

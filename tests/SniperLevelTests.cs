@@ -245,6 +245,19 @@ public class SniperLevelTests : GameTest
 	}
 
 	[Fact]
+	public void G14_LastLevelCompletedAsTheNewestUnlocksNoLevelPastIt()
+	{
+		PlayerPrefs.SetInt(Constants.PLAYER_PREF_LEVELS_UNLOCKED, 10);
+		s = GamePlayScene.Load(10);
+		s.StartLevel();
+		Constants.NoOfEnemiesDestroyed = Constants.TargetNoOfLevelEnemies;
+		Host.RunFor(8.5f);
+		Assert.True(s.CompleteLayer.activeSelf);
+		Assert.Equal(10, PlayerPrefs.GetInt(Constants.PLAYER_PREF_LEVELS_UNLOCKED));
+		Assert.Empty(Host.Errors);
+	}
+
+	[Fact]
 	public void G15_HealthBelowZeroEndsTheGameAndHomeGoesToTheMenu()
 	{
 		s = GamePlayScene.Load(3);
