@@ -105,7 +105,7 @@ public class EnemySoldierTowers : MonoBehaviour
         {
             // Calling LookAt every frame keeps the soldier turned toward the player while it
             // fires.
-            gameObject.transform.LookAt(Player);
+            if (!isDestroyed) gameObject.transform.LookAt(Player);
             isFiring = true;
             // isFiring is never cleared in this class, so once set, damage keeps coming until
             // isDestroyed is true.

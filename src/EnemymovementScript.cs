@@ -33,7 +33,7 @@ public class EnemyMovementScript : MonoBehaviour {
 	public GameObject Controller;
 	bool isTutorialSoldierKilled;
 	bool isFiring;
-	int heliPositionIndex;
+	int heliPositionIndex = -1;
 	Dictionary<int, bool> heliPositionsDictionary = new Dictionary<int, bool>();
 	public float width = 5;
 	public float Range = 5;
@@ -71,7 +71,7 @@ public class EnemyMovementScript : MonoBehaviour {
 	}
 	void Update() {
 	
-		if (isDestroyed) {
+		if (isDestroyed && heliPositionIndex >= 0) {
 			GameObject.Find("EnemyPositions").GetComponent<EnemyPositionController>().EnemySoldierMovePositionDictionary[heliPositionIndex] = true;
 		}
 		if (level5Check && level5hitCheck) {
@@ -135,10 +135,10 @@ public class EnemyMovementScript : MonoBehaviour {
 		{
 			heliPositionIndex = Random.Range(0, heliPositionsDictionary.Count);
 		}
-			heliPositionsDictionary[previousIndex]=true;
+			if (previousIndex >= 0) heliPositionsDictionary[previousIndex]=true;
 		heliPositionsDictionary[heliPositionIndex]=false;
 		GameObject.Find("EnemyPositions").GetComponent<EnemyPositionController>().EnemySoldierMovePositionDictionary[heliPositionIndex] = false;
-		GameObject.Find("EnemyPositions").GetComponent<EnemyPositionController>().EnemySoldierMovePositionDictionary[previousIndex] = true;
+		if (previousIndex >= 0) GameObject.Find("EnemyPositions").GetComponent<EnemyPositionController>().EnemySoldierMovePositionDictionary[previousIndex] = true;
 		animation.CrossFade(anim.RUN.name, 0.1f);
 
 		iTween.LookTo(gameObject, heliPositions[heliPositionIndex].position, 2f);

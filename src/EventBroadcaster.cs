@@ -30,12 +30,12 @@ public class EventBroadcaster : MonoBehaviour
     public void EnemyDestroyed()
     {
         print("Enemy Soldier Destroyed Message in Broadcasdt");
-        EnemySoldierDestroyedEventMsg();
+        if (EnemySoldierDestroyedEventMsg != null) EnemySoldierDestroyedEventMsg();
     }
 
     public void SoldierBulletCollidePlayer()
     {
-        SoldierBulletCollidingPlayerEvent();
+        if (SoldierBulletCollidingPlayerEvent != null) SoldierBulletCollidingPlayerEvent();
     }
 
     public void PlayerBulletCollideSoldier()

@@ -135,14 +135,17 @@ public class FireButtonClick : MonoBehaviour,IPointerDownHandler,IPointerUpHandl
 		if (gameObject.tag == "Down")
 		{
 			down = false;
+			playerController.CurrentSpeed = 0;
 		}
 		if (gameObject.tag == "Left")
 		{
 			Left = false;
+			playerController.CurrentHorizontalSpeed = 0;
 		}
 		if (gameObject.tag == "Right")
 		{
 			Right = false;
+			playerController.CurrentHorizontalSpeed = 0;
 		}
 		if (gameObject.tag == "ForkUp")
 		{

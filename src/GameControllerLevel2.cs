@@ -90,10 +90,10 @@ public class GameControllerLevel2 : MonoBehaviour
 		} 
 		
 		
-		else if (Constants.PlayerHealth < 0 && !Constants.isGameOver) 
+		else if (Constants.PlayerHealth <= 0 && !Constants.isGameOver) 
 		{
 			Constants.isGameOver = true;
-			GameOver(); //If player health  is less than zero game is over
+			GameOver(); //If player health  is zero or less game is over
 		}
 	}
 	
@@ -157,7 +157,7 @@ public class GameControllerLevel2 : MonoBehaviour
 	public void GameReload()
 	{
         Constants.isGameOver = false;
-        Application.LoadLevel("Level1");
+        Application.LoadLevel("Level2");
     }
 
 

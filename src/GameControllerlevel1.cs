@@ -150,7 +150,7 @@ public class GameControllerlevel1 : MonoBehaviour {
             }
 		}
 
-        if (Constants.playerTotalHealth < 0 && Constants.isDied == false && Constants.levelid == 5) {
+        if (Constants.playerTotalHealth <= 0 && Constants.isDied == false && Constants.levelid == 5) {
 
 
             Debug.Log ("ragdollFun");
@@ -172,7 +172,7 @@ public class GameControllerlevel1 : MonoBehaviour {
 		//GameOver
 		if (GameOverControll == false) 
 		{
-			if (Constants.playerTotalHealth < 0 || Constants.targetTime < 0 || Constants.EndPointCheck || Constants.SuicideCheck) 
+			if (Constants.playerTotalHealth <= 0 || Constants.targetTime < 0 || Constants.EndPointCheck || Constants.SuicideCheck) 
 			{
                 if (Constants.isGameOver == false) 
 				{

@@ -149,7 +149,7 @@ public class GunFireScriptSniper : MonoBehaviour
                         
                         hit.collider.gameObject.GetComponentInParent<EnemySoldierTowers>().SendMessage("InitailaizeDeath");
 						ZoomView.SetActive(false);
-                    int randomCivilFighterCamera = Random.Range(0, 2);
+                    int randomCivilFighterCamera = Random.Range(0, 3);
                     if (randomCivilFighterCamera == 0)
                     {
                         hit.collider.gameObject.GetComponentInParent<EnemySoldierTowers>().CivilFighterCamera.gameObject.SetActive(true);

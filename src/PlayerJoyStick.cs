@@ -114,6 +114,8 @@ public class PlayerJoyStick : MonoBehaviour {
 	
 	Vector3 moveJoyStick()
 	{
+		// Touches after a lifted finger move down one index, so the watched one is at most the last.
+		touchToWatch = Mathf.Min(touchToWatch, Input.touchCount - 1);
 		float x = Input.GetTouch(touchToWatch).position.x / Screen.width;
 		float y = Input.GetTouch(touchToWatch).position.y / Screen.height;
 		// Example: a touch 0.08 right of rest is clamped to 0.05, giving joyDelta (0, 0, 0.05).

@@ -213,13 +213,15 @@ public class SniperFireTests : GameTest
 		GameObject timer = TimerPrefab();
 		EnemyMovementScript mover = null;
 		SniperMovementScript sniper = null;
+		EnemyPositionController covers = null;
 		Host.Build(() =>
 		{
 			GameObject p = new GameObject("Player");
 			p.tag = "Player";
 			GameObject positions = new GameObject("EnemyPositions");
-			positions.AddComponent<EnemyPositionController>().EnemySoldierMovementPositions = new[]
-				{ Child(positions, "Cover0", new Vector3(0f, 0f, 5f)).transform, Child(positions, "Cover1", new Vector3(4f, 0f, 5f)).transform };
+			covers = positions.AddComponent<EnemyPositionController>();
+			covers.EnemySoldierMovementPositions = new[] { Child(positions, "TakenCover", new Vector3(-4f, 0f, 5f)).transform,
+				Child(positions, "Cover0", new Vector3(0f, 0f, 5f)).transform, Child(positions, "Cover1", new Vector3(4f, 0f, 5f)).transform };
 			mover = new GameObject("Soldier", typeof(Animation)).AddComponent<EnemyMovementScript>();
 			mover.transform.position = new Vector3(2f, 0f, 4f);
 			mover.anim = new EnemyMovementScript.Anim { FireAnimations = Anim("Fire"), RUN = Anim("Run"), IDLE = Anim("Idle"), Walking = Anim("Walk") };
@@ -241,6 +243,7 @@ public class SniperFireTests : GameTest
 		Host.RunFor(6f);
 		Assert.NotEqual(at, mover.transform.position);
 
+		covers.EnemySoldierMovePositionDictionary[0] = false; // another soldier holds it
 		mover.isStartFiring = true;
 		Host.Step(2);
 		Assert.True(moverAnim.IsPlaying("Run"));
@@ -254,6 +257,7 @@ public class SniperFireTests : GameTest
 		Assert.True(moverAnim.IsPlaying("Run"));
 		Until(() => moverAnim.IsPlaying("Fire"), 10f);
 		Assert.Equal(new Vector3(4f - cover.x, 0f, 5f), mover.transform.position);
+		Assert.False(covers.EnemySoldierMovePositionDictionary[0]);
 		Assert.Empty(Host.Errors);
 	}
 

@@ -258,11 +258,11 @@ public class SniperLevelTests : GameTest
 	}
 
 	[Fact]
-	public void G15_HealthBelowZeroEndsTheGameAndHomeGoesToTheMenu()
+	public void G15_HealthAtZeroEndsTheGameAndHomeGoesToTheMenu()
 	{
 		s = GamePlayScene.Load(3);
 		s.StartLevel();
-		Constants.playerTotalHealth = -1f;
+		Constants.playerTotalHealth = 0f;
 		Host.Step();
 		Assert.True(s.GameOverLayer.activeSelf && s.Blood.activeSelf && Constants.isGameOver);
 		Assert.False(s.PlayButtons.activeSelf || s.PauseBtn.activeSelf);

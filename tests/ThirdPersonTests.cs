@@ -93,6 +93,13 @@ public class ThirdPersonTests : GameTest
 		Assert.Equal(-1f, pc.CurrentSpeed);
 		Assert.True(ch.transform.position.z < -0.1f);
 		Assert.Equal(0f, ch.transform.position.x, 4);
+
+		// The first finger lifts: the joystick finger is now the only touch and still steers.
+		Vector3 before = ch.transform.position;
+		Host.SetTouches(Host.NewTouch(At(0.15f, 0.08f), TouchPhase.Stationary));
+		Host.Step(5);
+		Assert.Equal(Rest.y - 0.03f, stick.transform.position.y, 4);
+		Assert.True(ch.transform.position.z < before.z);
 		Assert.Empty(Host.Errors);
 	}
 
@@ -128,6 +135,20 @@ public class ThirdPersonTests : GameTest
 		Host.Step();
 		Assert.Equal(-1f, pc.CurrentHorizontalSpeed);
 		Host.PointerUp(left.gameObject);
+		Host.Step();
+		Assert.Equal(0f, pc.CurrentHorizontalSpeed);
+
+		// The plain Down and Right tags stop the player on release too.
+		FireButtonClick down = Arrow("Down"), right = Arrow("Right");
+		Host.PointerDown(down.gameObject);
+		Host.Step();
+		Assert.Equal(-1f, pc.CurrentSpeed);
+		Host.PointerUp(down.gameObject);
+		Host.PointerDown(right.gameObject);
+		Host.Step();
+		Assert.Equal(0f, pc.CurrentSpeed);
+		Assert.Equal(1f, pc.CurrentHorizontalSpeed);
+		Host.PointerUp(right.gameObject);
 		Host.Step();
 		Assert.Equal(0f, pc.CurrentHorizontalSpeed);
 		Assert.Empty(Host.Errors);

@@ -79,8 +79,10 @@ public class WaveTests : GameTest
 		s.SoldierHealth = health;
 		s.CivilFighterCamera = Part(go, "KillCamera", 0f, 0f).AddComponent<Camera>();
 		s.CivilFighterCamera1 = Part(go, "KillCamera1", 0f, 0f).AddComponent<Camera>();
+		s.CivilFighterCamera2 = Part(go, "KillCamera2", 0f, 0f).AddComponent<Camera>();
 		s.CivilFighterCamera.gameObject.SetActive(false);
 		s.CivilFighterCamera1.gameObject.SetActive(false);
+		s.CivilFighterCamera2.gameObject.SetActive(false);
 		Part(go, "EnemySoldierTowersHead", 1.75f, 0.3f);
 		Part(go, "EnemySoldierTowers", 1f, 1.1f);
 		return s;
@@ -101,6 +103,7 @@ public class WaveTests : GameTest
 
 	static dynamic Controller { get { return GameObject.Find("GameController").GetComponent<MonoBehaviour>(); } }
 	static string KillsShown { get { return GameObject.Find("KillsText").GetComponent<TextMesh>().text; } }
+	static int KillCameras(EnemySoldierTowers s) { return Array.FindAll(new[] { s.CivilFighterCamera, s.CivilFighterCamera1, s.CivilFighterCamera2 }, c => c.gameObject.activeSelf).Length; }
 	static bool Dying(EnemySoldierTowers s) { return Array.Exists(s.anim.DeathAnimations, a => s.animation.IsPlaying(a.name)); }
 	static void TapHud(string tag) { Host.TapOn(GameObject.Find("HudCamera").GetComponent<Camera>(), GameObject.FindWithTag(tag)); }
 
@@ -153,7 +156,7 @@ public class WaveTests : GameTest
 		gun.SendMessage("Fire");
 		Assert.True(s.isDestroyed);
 		Assert.True(Dying(s));
-		Assert.True(s.CivilFighterCamera.gameObject.activeSelf ^ s.CivilFighterCamera1.gameObject.activeSelf);
+		Assert.Equal(1, KillCameras(s));
 		Assert.Equal(0.3f, Time.timeScale);
 		Assert.False(gun.ZoomView.activeSelf);
 		Host.Step(2);
@@ -177,7 +180,7 @@ public class WaveTests : GameTest
 		Host.RunFor(1.05f);
 		gun.SendMessage("Fire");
 		Assert.True(s.isDestroyed);
-		Assert.False(s.CivilFighterCamera.gameObject.activeSelf || s.CivilFighterCamera1.gameObject.activeSelf);
+		Assert.Equal(0, KillCameras(s));
 		Assert.Equal(1f, Time.timeScale);
 		Host.RunFor(4.9f);
 		Assert.True(Dying(s));
@@ -240,6 +243,36 @@ public class WaveTests : GameTest
 		TapHud("PauseButton");
 		TapHud("HomeButton");
 		Assert.Equal("MainMenuScene", Host.LoadedScene);
+		Assert.Empty(Host.Errors);
+	}
+
+	[Theory]
+	[InlineData(typeof(GameControllerLevel2), "Level2")]
+	[InlineData(typeof(GameControllerLevel3), "Level3")]
+	[InlineData(typeof(GameControllerLevel4), "Level4")]
+	[InlineData(typeof(GameControllerLevel5), "Level5")]
+	public void HealthAtZeroEndsTheMissionAndReloadRestartsTheSameMission(Type controller, string scene)
+	{
+		Host.RegisterScene(scene, () => BuildWave(controller));
+		Host.LoadScene(scene);
+		Constants.PlayerHealth = 0f;
+		Host.Step();
+		Assert.True(Controller.GameOverLayer.activeSelf);
+		Controller.GameReload();
+		Host.Step();
+		Assert.Equal(scene, Host.LoadedScene);
+		Assert.Empty(Host.Errors);
+	}
+
+	[Fact]
+	public void BroadcasterWithNoListenersRelaysHitsAndKillsWithoutError()
+	{
+		EnemySoldierTowers s = null;
+		Host.Build(() => { new GameObject("Player").tag = "Player"; new GameObject("Broadcaster", typeof(EventBroadcaster)); s = Soldier(true); });
+		Host.RunFor(1.05f);
+		s.isDestroyed = true;
+		Host.Step();
+		Assert.Contains("Enemy Soldier Destroyed Message in Broadcasdt", Host.Log);
 		Assert.Empty(Host.Errors);
 	}
 
