@@ -56,9 +56,9 @@ public class TPSA_AI_FootstepsSounds : MonoBehaviour
         float Volumeref = 1f;
         float pitchRef = 1f;
         
-        // Volume is 0.1 plus 0.35 per unit of speed, clamped to 1, so speed 2 gives 0.8. Below 0.1
+        // Volume is 0.1 plus 0.35 per unit of speed, clamped to 1, so speed 2 gives 0.8. Below 0
         // the sign is flipped, so negative speeds count by their size.
-        if (MovementSpeed < 0.1f)
+        if (MovementSpeed < 0f)
         {
             Volumeref = Mathf.Clamp01(0.1f + (MovementSpeed * -1 * 0.35f));
         }
@@ -67,7 +67,7 @@ public class TPSA_AI_FootstepsSounds : MonoBehaviour
             Volumeref = Mathf.Clamp01(0.1f + (MovementSpeed * 0.35f));
         }
         
-        if (MovementSpeed < 0.1)
+        if (MovementSpeed < 0.1 && MovementSpeed >= -0.1f)
         {
             pitchRef = Mathf.Clamp01(0.77f);
         }

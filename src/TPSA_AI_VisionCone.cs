@@ -43,11 +43,11 @@ public class TPSA_AI_VisionCone : MonoBehaviour
 
     void LateUpdate()
     {
-        if (status == Status.Normal && meshRenderer.material != normalMaterial)
+        if (status == Status.Normal && meshRenderer.sharedMaterial != normalMaterial)
         {
             meshRenderer.material = normalMaterial;
         }
-        else if (status == Status.Alert && meshRenderer.material != alertMaterial)
+        else if (status == Status.Alert && meshRenderer.sharedMaterial != alertMaterial)
         {
             meshRenderer.material = alertMaterial;
         }
@@ -63,6 +63,7 @@ public class TPSA_AI_VisionCone : MonoBehaviour
         {
             newVertices = new Vector3[hits.Count + 1];
             newTriangles = new int[(hits.Count - 1) * 3];
+            mesh.Clear();
             
             // Fan layout: N hits give N+1 vertices and N−1 triangles. For example, 3 hits give
             // indices (0,1,2) and (0,2,3). Only every third slot starts a triangle.

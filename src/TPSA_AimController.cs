@@ -90,12 +90,12 @@ public class TPSA_AimController : MonoBehaviour
 	void ProcessSpine1Rotation()
 	{
 		// Example: AimY 17 with an adjust of 8.5 gives 2, doubling the chosen component. Rounding
-		// keeps two decimals. An aim of zero with an adjust of zero gives NaN, which the check
-		// below skips.
+		// keeps two decimals. An adjust of zero gives NaN or an infinity, which the check below
+		// skips.
 		Spine1Rotation = AimY / SpineRotationAdjust;
 		Spine1Rotation = Mathf.Round (Spine1Rotation * 100f) / 100f;
 
-		if (!float.IsNaN (Spine1Rotation)) 
+		if (!float.IsNaN (Spine1Rotation) && !float.IsInfinity (Spine1Rotation)) 
 		{
             // Mouse X builds up across frames at 0.13 per axis unit and is clamped to ±1.2.
             x -= Input.GetAxis("Mouse X") * xSpeed * 0.01f;

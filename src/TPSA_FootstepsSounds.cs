@@ -63,7 +63,7 @@ public class TPSA_FootstepsSounds : MonoBehaviour
         
         // Volume is 0.1 plus 0.35 per unit of speed, clamped to 1, so speed 2 gives 0.8 and speed
         // 3 reaches 1.
-        if (MovementSpeed < 0.1f)
+        if (MovementSpeed < 0f)
         {
             Volumeref = Mathf.Clamp01(0.1f + (MovementSpeed * -1 * 0.35f));
         }
@@ -72,9 +72,9 @@ public class TPSA_FootstepsSounds : MonoBehaviour
             Volumeref = Mathf.Clamp01(0.1f + (MovementSpeed * 0.35f));
         }
         
-        // Pitch holds at 0.77 below speed 0.1 and otherwise rises 0.3 per unit up to the clamp at
-        // 1. Speed 0.5 gives 0.92, and speed 1 gives 1.
-        if (MovementSpeed < 0.1)
+        // Pitch holds at 0.77 for speeds from -0.1 to 0.1 and otherwise rises 0.3 per unit of the
+        // speed's size up to the clamp at 1. Speed 0.5 gives 0.92, and speed 1 gives 1.
+        if (MovementSpeed < 0.1 && MovementSpeed >= -0.1f)
         {
             pitchRef = Mathf.Clamp01(0.77f);
         }

@@ -44,6 +44,7 @@ public class TPSA_InventoryItem : MonoBehaviour, IPointerEnterHandler
         Inventory.SelectedSlotPrefab.GetComponent<RectTransform>().localPosition = new Vector3(x, y, 0);
 
         TPSA_InventorySelectedItem InventorySelected = Inventory.SelectedSlotPrefab.GetComponent<TPSA_InventorySelectedItem>();       
+        InventorySelected.IsSelectedItemWeapon = false;
 
 		if (!Locked) 
 		{

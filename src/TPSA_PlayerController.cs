@@ -293,7 +293,7 @@ public class TPSA_PlayerController : MonoBehaviour
 	void OnAnimatorIK(int layerIndex) 
 	{	
 		if ( IsPushing || IsInCover ) {
-			if ( !IsAimed || !IsAimedInCover ) {
+			if ( !IsAimed && !IsAimedInCover ) {
 				lookWeight = Mathf.Lerp(lookWeight, 0f, Time.deltaTime * 2);
 				PAnimator.SetLookAtWeight(lookWeight);
 			} else {
@@ -341,7 +341,7 @@ public class TPSA_PlayerController : MonoBehaviour
 				if ( CurrentSpeed < 0 ) {
 					newSpeed = -CurrentSpeed;
 				} else if ( CurrentSpeed > 0 )  {
-					newSpeed = -CurrentSpeed;
+					newSpeed = CurrentSpeed;
 				} else {
 					if ( CurrentHorizontalSpeed < 0 ) {
 						newSpeed = -CurrentHorizontalSpeed;
@@ -350,10 +350,10 @@ public class TPSA_PlayerController : MonoBehaviour
 					} else {
 						newSpeed = 0;
 					}
+				}
 				
-					if ( CurrentSpeed > 0.7) {
-						newSpeed += 7;
-					}
+				if ( CurrentSpeed > 0.7) {
+					newSpeed += 7;
 				}
 			
 				newRotation			= new Quaternion(PTransform.rotation.x, PCamera.MCamera.rotation.y 
@@ -922,7 +922,7 @@ public class TPSA_PlayerController : MonoBehaviour
 			RaycastHit raycastHit = new RaycastHit();
 			if (Physics.Raycast(start, ray, out raycastHit, dist)) {
 				PredictionLine.SetPosition(i, raycastHit.point);
-				PredictionLine.SetVertexCount(  i );
+				PredictionLine.SetVertexCount(  i + 1 );
 				break;
 			} else {				
 				start = time;

@@ -119,6 +119,7 @@ public class TPSA_PlayerGUI : MonoBehaviour
         PickupMessage.enabled = true;
         PickupMessageTexture.texture = tex;
         PickupMessageObjectName.text = name;
+        StopAllCoroutines();
         StartCoroutine(showPickupMessage());
     }
 

@@ -225,6 +225,9 @@ public class TPSA_PlayerInventory : MonoBehaviour {
         var previousItemImage = target.InventoryImage;
         var previousItemId = target.Id;
         var previousItemQtd = target.Qtd;
+        var previousItemEmpty = target.Empty;
+        var previousItemLocked = target.Locked;
+        var previousItemQtdText = target.ItemQtd.text;
 
         if (movingItem.Type != TPSA_Object.Type.Weapon)
         {
@@ -235,6 +238,9 @@ public class TPSA_PlayerInventory : MonoBehaviour {
             Items[target.Position].Id = movingItem.Id;
             Items[target.Position].Qtd = movingItem.Qtd;
             Items[target.Position].isMoving = false;
+            Items[target.Position].Empty = movingItem.Empty;
+            Items[target.Position].Locked = movingItem.Locked;
+            Items[target.Position].ItemQtd.text = movingItem.ItemQtd.text;
 
             Items[previousPosition].Name = previousItemname;
             Items[previousPosition].Desciption = previousItemDescription;
@@ -243,6 +249,9 @@ public class TPSA_PlayerInventory : MonoBehaviour {
             Items[previousPosition].Id = previousItemId;
             Items[previousPosition].Qtd = previousItemQtd;
             Items[previousPosition].isMoving = false;
+            Items[previousPosition].Empty = previousItemEmpty;
+            Items[previousPosition].Locked = previousItemLocked;
+            Items[previousPosition].ItemQtd.text = previousItemQtdText;
         }
         else
         {
@@ -253,6 +262,9 @@ public class TPSA_PlayerInventory : MonoBehaviour {
             Weapons[target.Position].Id = movingItem.Id;
             Weapons[target.Position].Qtd = movingItem.Qtd;
             Weapons[target.Position].isMoving = false;
+            Weapons[target.Position].Empty = movingItem.Empty;
+            Weapons[target.Position].Locked = movingItem.Locked;
+            Weapons[target.Position].ItemQtd.text = movingItem.ItemQtd.text;
 
             Weapons[previousPosition].Name = previousItemname;
             Weapons[previousPosition].Desciption = previousItemDescription;
@@ -261,6 +273,9 @@ public class TPSA_PlayerInventory : MonoBehaviour {
             Weapons[previousPosition].Id = previousItemId;
             Weapons[previousPosition].Qtd = previousItemQtd;
             Weapons[previousPosition].isMoving = false;
+            Weapons[previousPosition].Empty = previousItemEmpty;
+            Weapons[previousPosition].Locked = previousItemLocked;
+            Weapons[previousPosition].ItemQtd.text = previousItemQtdText;
         }
 
         //clean the cache
@@ -312,7 +327,7 @@ public class TPSA_PlayerInventory : MonoBehaviour {
                 Items.Add(iscript);
                 x += 92;
 
-                if(j == 5)
+                if(j == ItemsPerLine)
                 {
                     x = 9;
                     y -= 70;                    
@@ -371,7 +386,7 @@ public class TPSA_PlayerInventory : MonoBehaviour {
                 Weapons.Add(iscript);
                 x += 92;
 
-                if (j == 5)
+                if (j == ItemsPerLine)
                 {
                     x = 9;
                     y -= 70;

@@ -127,7 +127,7 @@ public class TPSA_WeaponController : MonoBehaviour
                 {
                     drawTexture = CurrentSelectedWeapon.Crosshair;
                 }
-                GUI.color = new Color(GUI.color.r, GUI.color.b, GUI.color.g, 0.5f);
+                GUI.color = new Color(GUI.color.r, GUI.color.g, GUI.color.b, 0.5f);
                 GUI.DrawTexture(new Rect(Screen.width / 2 - crosshairCurretSize * 0.5f, Screen.height / 2 - crosshairCurretSize * 0.5f, crosshairCurretSize, crosshairCurretSize), drawTexture, ScaleMode.ScaleToFit, true, 0f);
             }
             GUI.color = tempColor;
@@ -205,7 +205,7 @@ public class TPSA_WeaponController : MonoBehaviour
         }
         else
         {
-            SelectWeaponByIndex(0);
+            SelectWeaponByIndex(Array.FindIndex(Weapons, w => w.HasWeapon));
         }
     }
 
@@ -240,7 +240,7 @@ public class TPSA_WeaponController : MonoBehaviour
         }
         else
         {
-            SelectWeaponByIndex(Weapons.Length - 1);
+            SelectWeaponByIndex(Array.FindLastIndex(Weapons, w => w.HasWeapon));
         }
     }
 
@@ -561,7 +561,7 @@ public class TPSA_WeaponController : MonoBehaviour
         {
             if (hit.collider != null && hit.collider.tag != null && hit.collider.tag != string.Empty && hit.collider.tag != "Untagged")
             {
-                tag = hit.collider.tag;
+                string tag = hit.collider.tag;
                 hasHit = true;
                 DistanceToTarget = Vector3.Distance(hit.point, PController.AimController.Character.position);
             }

@@ -157,6 +157,7 @@ public class ShooterKitTests : GameTest
 
 		k.Hold("Fire2");
 		Assert.Contains(Host.GuiDrawn, l => l.StartsWith("Texture: crosshair"));
+		Assert.Equal("Untagged", k.Wc.tag); // the aimed-at wall's tag stays the wall's
 		k.Hold("Fire1", 1);
 		k.Release("Fire1");
 		Assert.Equal(20f, k.Target.GetComponent<DamageProbe>().Taken);
@@ -173,6 +174,19 @@ public class ShooterKitTests : GameTest
 		k.Release("Fire2");
 		Assert.Equal(60f, k.Cam.CameraObject.fieldOfView);
 		Assert.Empty(Host.GuiDrawn);
+		Assert.Empty(Host.Errors);
+	}
+
+	[Fact]
+	public void FromUnarmedNextAndPreviousSelectTheFirstAndLastOwnedWeapon()
+	{
+		KitScene k = Kit(1, "Rocket", "Grenade");
+		Assert.Same(k.Rocket, k.Wc.CurrentSelectedWeapon);
+		Host.PressKey(KeyCode.Alpha2);
+		Host.PressKey(KeyCode.Alpha2);
+		Assert.False(k.Wc.HasWeaponSelected());
+		Host.PressKey(KeyCode.Alpha1);
+		Assert.Same(k.Grenade, k.Wc.CurrentSelectedWeapon);
 		Assert.Empty(Host.Errors);
 	}
 
@@ -380,6 +394,12 @@ public class ShooterKitTests : GameTest
 		inv.MoveItem(inv.Items[1]);
 		Assert.Equal("Bandage", inv.GetIInventorytemByPosition(1).Name);
 		Assert.Same(inv.Items[0], inv.GetIInventoryItemByType(TPSA_Object.Type.BulletBox, 1));
+		inv.SetMovingItem(inv.Items[1]);
+		inv.MoveItem(inv.Items[4]);
+		Assert.False(inv.Items[4].Empty || inv.Items[4].Locked);
+		Assert.Equal("2", inv.Items[4].ItemQtd.text);
+		Assert.True(inv.Items[1].Empty && inv.Items[1].Locked);
+		Assert.Equal("", inv.Items[1].ItemQtd.text);
 
 		Host.PressKey(KeyCode.I);
 		Assert.False(inv.LeftUpPanel.activeSelf);
