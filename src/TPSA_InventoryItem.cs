@@ -44,6 +44,7 @@ public class TPSA_InventoryItem : MonoBehaviour, IPointerEnterHandler
         Inventory.SelectedSlotPrefab.GetComponent<RectTransform>().localPosition = new Vector3(x, y, 0);
 
         TPSA_InventorySelectedItem InventorySelected = Inventory.SelectedSlotPrefab.GetComponent<TPSA_InventorySelectedItem>();       
+        // The flag is reset first so that a weapon flag from an earlier slot does not linger.
         InventorySelected.IsSelectedItemWeapon = false;
 
 		if (!Locked) 
@@ -65,10 +66,6 @@ public class TPSA_InventoryItem : MonoBehaviour, IPointerEnterHandler
                 Inventory.ItemDescriptionImage.enabled = true;
                 // The icon is taken from the slot's RawImage, not from the InventoryImage field.
                 Inventory.ItemDescriptionImage.texture = InventoryImageObj.texture;
-
-                // The flag is reset first so that a weapon flag from an earlier slot does not
-                // linger.
-                InventorySelected.IsSelectedItemWeapon = false;
 
 				if(Type == TPSA_Object.Type.Weapon)
                     InventorySelected.IsSelectedItemWeapon = true;
