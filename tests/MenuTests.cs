@@ -1,4 +1,4 @@
-// Menu jobs M2-M6: main menu start and taps, level selection, level grid, mission select. Each screen
+// Menus: main menu start and taps, level selection, level grid, mission select. Each screen
 // is built as its scene would hold it; uGUI buttons are wired to the scripts' public methods.
 using System;
 using UnityEngine;

@@ -1,4 +1,4 @@
-// Job G18: the scene pieces of GamePlayScene (traffic cars, the plane, ragdolls, the paused walker,
+// The scene pieces of GamePlayScene (traffic cars, the plane, ragdolls, the paused walker,
 // the prisoner camera's firing start and the rotating camera cube).
 using UnityEngine;
 using Xunit;
@@ -186,7 +186,7 @@ public class ScenePieceTests : GameTest
 		Assert.False(cam.activeSelf);
 		Assert.True(soldiers[0].isStartFiring);
 		Assert.False(soldiers[1].isStartFiring);
-		Assert.Equal(1, Constants.i);
+		Assert.Equal(1, Constants.nextFiringSoldierIndex);
 		Assert.Empty(Host.Errors);
 	}
 

@@ -1,4 +1,4 @@
-// The third-person shooter kit (jobs P1-P12) on the player rig of KitScene: keys, mouse buttons and
+// The third-person shooter kit on the player rig of KitScene: keys, mouse buttons and
 // axes through Host, and the animator states the controller waits for set as the asset would.
 using UnityEngine;
 using Xunit;
@@ -16,7 +16,6 @@ public class ShooterKitTests : GameTest
 		return k;
 	}
 
-	// P1
 	[Fact]
 	public void CrouchRollAndSlide()
 	{
@@ -144,7 +143,6 @@ public class ShooterKitTests : GameTest
 		Assert.True(k.Pc.IsCrouched);
 	}
 
-	// P2
 	[Fact]
 	public void SwitchAimScopeAndARaycastShotDamagesTheWall()
 	{
@@ -249,7 +247,6 @@ public class ShooterKitTests : GameTest
 		Assert.Equal(5, k.Pistol.BulletsLeft);
 	}
 
-	// P3
 	[Fact]
 	public void ReloadTakesOneBulletBoxWhenTheAnimationEnds()
 	{
@@ -273,7 +270,6 @@ public class ShooterKitTests : GameTest
 		Assert.Equal(1, k.Inv.GetIInventoryItemByType(TPSA_Object.Type.BulletBox, 1).Qtd);
 	}
 
-	// P4
 	static TPSA_PickObject Pick(KitScene k, TPSA_Object.Type type, string name)
 	{
 		GameObject go = KitScene.Box(name, new Vector3(0, 0.5f, 0.5f), Vector3.one);
@@ -318,7 +314,6 @@ public class ShooterKitTests : GameTest
 		Assert.Equal(9, k.Inv.GetIInventoryItemByType(TPSA_Object.Type.Bandage).Id);
 	}
 
-	// P5
 	[Fact]
 	public void HealingUsesOneBandageForHalfTheHealthOncePerAnimation()
 	{
@@ -337,7 +332,6 @@ public class ShooterKitTests : GameTest
 		Assert.Equal(1, k.Inv.Items[0].Qtd);
 	}
 
-	// P6
 	[Fact]
 	public void DamageOncePerHitStateAndDeathLeavesARagdoll()
 	{
@@ -359,7 +353,6 @@ public class ShooterKitTests : GameTest
 		Assert.Equal(hand, GameObject.Find("Ragdoll(Clone)").transform.Find("LeftHand").position);
 	}
 
-	// P7
 	[Fact]
 	public void InventoryOpensWithIAndKeepsStacksWeaponsAndMoves()
 	{
@@ -392,7 +385,7 @@ public class ShooterKitTests : GameTest
 
 		inv.SetMovingItem(inv.Items[0]);
 		inv.MoveItem(inv.Items[1]);
-		Assert.Equal("Bandage", inv.GetIInventorytemByPosition(1).Name);
+		Assert.Equal("Bandage", inv.GetIInventoryItemByPosition(1).Name);
 		Assert.Same(inv.Items[0], inv.GetIInventoryItemByType(TPSA_Object.Type.BulletBox, 1));
 		inv.SetMovingItem(inv.Items[1]);
 		inv.MoveItem(inv.Items[4]);
@@ -406,7 +399,6 @@ public class ShooterKitTests : GameTest
 		Assert.True(k.Pc.CanControll);
 	}
 
-	// P8
 	[Fact]
 	public void TheGuiShowsBulletsWeaponIconAndHealth()
 	{
@@ -423,7 +415,6 @@ public class ShooterKitTests : GameTest
 		Assert.Equal("bullets-0", k.Gui.WeaponBulletsSource.texture.name);
 	}
 
-	// P9
 	[Fact]
 	public void ARocketBlastDamagesAndPushesWhatIsInRangeOnly()
 	{
@@ -447,7 +438,6 @@ public class ShooterKitTests : GameTest
 		Assert.Empty(Host.Errors);
 	}
 
-	// P10
 	[Fact]
 	public void PickupKeyCountsAKnownKeyOnly()
 	{
@@ -460,7 +450,6 @@ public class ShooterKitTests : GameTest
 		Assert.False(keys.PickupKey(1, 7).HasKey);
 	}
 
-	// P11
 	[Fact]
 	public void CameraOrbitsAndAimingBendsSpineHandAndLeftArm()
 	{
@@ -487,7 +476,6 @@ public class ShooterKitTests : GameTest
 		Assert.Equal(90f, k.Cam.transform.eulerAngles.y, 1);
 	}
 
-	// P12
 	[Fact]
 	public void AutoDestroyReplacesOrClearsItsObjectInTime()
 	{

@@ -1,4 +1,4 @@
-// Jobs G5-G8, G10 and G16: firing the sniper gun, headshot, body shot, miss, enemies shooting back and
+// Firing the sniper gun, headshot, body shot, miss, enemies shooting back and
 // the level-10 bomber, on the part of GamePlayScene each needs.
 using UnityEngine;
 using Xunit;

@@ -1,4 +1,4 @@
-// The sniper levels' flow in GamePlayScene (jobs G1-G4, G9, G11-G15, G17): level start, intro,
+// The sniper levels' flow in GamePlayScene: level start, intro,
 // objective OK, clock, zoom, health bar, blood screen, pause, level complete, game over, sounds.
 using System.Linq;
 using UnityEngine;
@@ -30,7 +30,7 @@ public class SniperLevelTests : GameTest
 	[InlineData(8, 5, 90f, 1f)]
 	[InlineData(9, 7, 110f, 2f)]
 	[InlineData(10, 1, 1f, -1f)]
-	public void G1_LevelStartSetsUpTheLevelAndResetsTheValues(int level, int kills, float time, float factor)
+	public void LevelStartSetsUpTheLevelAndResetsTheValues(int level, int kills, float time, float factor)
 	{
 		Constants.NoOfEnemiesDestroyed = 9;
 		Constants.playerTotalHealth = -5f;
@@ -71,7 +71,7 @@ public class SniperLevelTests : GameTest
 	}
 
 	[Fact]
-	public void G2_IntroFadesOutWaitsFadesInThenShowsTheObjectiveWithTimeStopped()
+	public void IntroFadesOutWaitsFadesInThenShowsTheObjectiveWithTimeStopped()
 	{
 		s = GamePlayScene.Load(3);
 		s.Fading.timeArray[2] = 2f;
@@ -98,7 +98,7 @@ public class SniperLevelTests : GameTest
 	[Theory]
 	[InlineData(1)]
 	[InlineData(10)]
-	public void G3_OkButtonStartsTheLevelInThirdPersonOnLevelOneElseThroughTheScope(int level)
+	public void OkButtonStartsTheLevelInThirdPersonOnLevelOneElseThroughTheScope(int level)
 	{
 		s = GamePlayScene.Load(level);
 		s.StartLevel();
@@ -117,7 +117,7 @@ public class SniperLevelTests : GameTest
 	}
 
 	[Fact]
-	public void G4_ClockCountsTheLevelTimeDownAsMinutesAndSeconds()
+	public void ClockCountsTheLevelTimeDownAsMinutesAndSeconds()
 	{
 		s = GamePlayScene.Load(9);
 		Host.RunFor(9.2f);
@@ -129,7 +129,7 @@ public class SniperLevelTests : GameTest
 	}
 
 	[Fact]
-	public void G9_ZoomButtonTogglesTheScope()
+	public void ZoomButtonTogglesTheScope()
 	{
 		s = GamePlayScene.Load(2);
 		s.StartLevel();
@@ -152,7 +152,7 @@ public class SniperLevelTests : GameTest
 	}
 
 	[Fact]
-	public void G11_HealthBarShowsTheHealthLeft()
+	public void HealthBarShowsTheHealthLeft()
 	{
 		s = GamePlayScene.Load(4);
 		Assert.Equal(0.99f, s.HealthBar.transform.localScale.x, 4);
@@ -162,7 +162,7 @@ public class SniperLevelTests : GameTest
 	}
 
 	[Fact]
-	public void G12_BloodScreenFlashesEveryThreeSecondsWhileHealthIsUnderHalf()
+	public void BloodScreenFlashesEveryThreeSecondsWhileHealthIsUnderHalf()
 	{
 		s = GamePlayScene.Load(2);
 		s.StartLevel();
@@ -181,7 +181,7 @@ public class SniperLevelTests : GameTest
 	}
 
 	[Fact]
-	public void G13_PauseStopsTheGameResumeGoesOnAndRetryReloadsTheScene()
+	public void PauseStopsTheGameResumeGoesOnAndRetryReloadsTheScene()
 	{
 		s = GamePlayScene.Load(2);
 		s.StartLevel();
@@ -205,7 +205,7 @@ public class SniperLevelTests : GameTest
 	}
 
 	[Fact]
-	public void G14_KillTargetReachedUnlocksTheNextLevelAndShowsTheCompletionLayer()
+	public void KillTargetReachedUnlocksTheNextLevelAndShowsTheCompletionLayer()
 	{
 		PlayerPrefs.SetInt(Constants.PLAYER_PREF_LEVELS_UNLOCKED, 4);
 		s = GamePlayScene.Load(4);
@@ -224,7 +224,7 @@ public class SniperLevelTests : GameTest
 	}
 
 	[Fact]
-	public void G14_LevelWithAnEndingPlaysItFirstAndAnOlderLevelUnlocksNothing()
+	public void LevelWithAnEndingPlaysItFirstAndAnOlderLevelUnlocksNothing()
 	{
 		PlayerPrefs.SetInt(Constants.PLAYER_PREF_LEVELS_UNLOCKED, 5);
 		s = GamePlayScene.Load(2);
@@ -245,7 +245,7 @@ public class SniperLevelTests : GameTest
 	}
 
 	[Fact]
-	public void G14_LastLevelCompletedAsTheNewestUnlocksNoLevelPastIt()
+	public void LastLevelCompletedAsTheNewestUnlocksNoLevelPastIt()
 	{
 		PlayerPrefs.SetInt(Constants.PLAYER_PREF_LEVELS_UNLOCKED, 10);
 		s = GamePlayScene.Load(10);
@@ -258,7 +258,7 @@ public class SniperLevelTests : GameTest
 	}
 
 	[Fact]
-	public void G15_HealthAtZeroEndsTheGameAndHomeGoesToTheMenu()
+	public void HealthAtZeroEndsTheGameAndHomeGoesToTheMenu()
 	{
 		s = GamePlayScene.Load(3);
 		s.StartLevel();
@@ -273,7 +273,7 @@ public class SniperLevelTests : GameTest
 	}
 
 	[Fact]
-	public void G15_LevelFivePrisonerFallsAndTheGameIsOverTwoSecondsLater()
+	public void LevelFivePrisonerFallsAndTheGameIsOverTwoSecondsLater()
 	{
 		s = GamePlayScene.Load(5);
 		s.StartLevel();
@@ -294,7 +294,7 @@ public class SniperLevelTests : GameTest
 	[Theory]
 	[InlineData(1)]
 	[InlineData(0)]
-	public void G17_MusicAndGunSoundsFollowTheSavedSettings(int on)
+	public void MusicAndGunSoundsFollowTheSavedSettings(int on)
 	{
 		PlayerPrefs.SetInt(Constants.GAME_MUSIC, on);
 		PlayerPrefs.SetInt(Constants.GAME_SOUNDS, on);

@@ -1,4 +1,4 @@
-// Third-person parts of levels 1 and 9 (jobs T1-T5): joystick, arrow buttons, checkpoints, follow
+// Third-person parts of levels 1 and 9: joystick, arrow buttons, checkpoints, follow
 // and map cameras, and the touch/mouse joystick switch.
 using UnityEngine;
 using Xunit;

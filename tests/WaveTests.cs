@@ -1,4 +1,4 @@
-// Wave missions Level2..Level5 (W1-W6): mission controllers, tower soldiers, the sniper's tower
+// Wave missions Level2..Level5: mission controllers, tower soldiers, the sniper's tower
 // branches, the health bar and the broadcaster, in a mission scene built as the scene holds it.
 using System;
 using UnityEngine;

@@ -1,4 +1,4 @@
-// Zombies (Z1-Z5): senses, chase and attack, damage, vision cone and footsteps, on zombies and a
+// Zombies: senses, chase and attack, damage, vision cone and footsteps, on zombies and a
 // player built as a scene would hold them. No controller asset exists, so the host sets the animator
 // states the zombie waits for.
 using UnityEngine;
