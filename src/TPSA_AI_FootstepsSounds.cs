@@ -33,11 +33,11 @@ public class TPSA_AI_FootstepsSounds : MonoBehaviour
     {
         if (CanPlay && Time.time > lastTime)
         {
-            int i = col.gameObject.layer;
+            int layer = col.gameObject.layer;
             
             // True when the layer's bit is already in the mask. For example, layer 8 gives 1 << 8
             // = 256, and ORing it in leaves the mask unchanged only if that bit was set.
-            if (hitLayer.value == (hitLayer.value | (1 << i)))
+            if (hitLayer.value == (hitLayer.value | (1 << layer)))
             {
                 lastTime = Time.time + 0.6f;
                 FootStrike(col.tag); 
@@ -92,9 +92,7 @@ public class TPSA_AI_FootstepsSounds : MonoBehaviour
             return null;
         }
         
-        AudioClip selectedAudio = TPSA_AI_Sounds.Instance.SelectHitAudio(cTag);
-        
-        return selectedAudio;
+        return TPSA_AI_Sounds.Instance.SelectHitAudio(cTag);
     }
 
 }

@@ -423,9 +423,7 @@ public class TPSA_AI_ZombieBehaviour : MonoBehaviour
         }
         else
         {
-            float agentSpeed = agent.desiredVelocity.magnitude;
-
-            CurrentSpeed = agentSpeed;
+            CurrentSpeed = agent.desiredVelocity.magnitude;
 
             // Smooth movement 
             animator.SetFloat("Speed", CurrentSpeed, 0.2f, Time.deltaTime);
@@ -443,9 +441,7 @@ public class TPSA_AI_ZombieBehaviour : MonoBehaviour
     // Animator current normalized animation time
     float currentAnimationTime(int layer)
     {
-        float normalized = animator.GetCurrentAnimatorStateInfo(layer).normalizedTime;
-        
-        return normalized; 
+        return animator.GetCurrentAnimatorStateInfo(layer).normalizedTime;
     }
     
     bool AgentDone()
@@ -751,7 +747,7 @@ public class TPSA_AI_ZombieBehaviour : MonoBehaviour
     }
 
     // Damage the player when the attack is valid (collided on any player's part)
-    public void Attack(GameObject pl)
+    public void Attack(GameObject player)
     {
         // Check if the weapon is colliding with the player during the attack animation
         if (isAttacking == false)
@@ -760,7 +756,7 @@ public class TPSA_AI_ZombieBehaviour : MonoBehaviour
             return; 
         }
         
-        TPSA_PlayerController pController = pl.GetComponent<TPSA_PlayerController>();
+        TPSA_PlayerController pController = player.GetComponent<TPSA_PlayerController>();
 
         if (pController != null)
         { 
@@ -768,7 +764,7 @@ public class TPSA_AI_ZombieBehaviour : MonoBehaviour
             TPSA_Damage damage = new TPSA_Damage();
             // empty hit because for attack from enemies we don't use any (others like the guns are using for example)
             damage.hit = new RaycastHit();
-            damage.collider = pl.GetComponent<Collider>();
+            damage.collider = player.GetComponent<Collider>();
             // The ray starts at the zombie and points along its forward axis, which gives the
             // receiver a hit direction.
             damage.ray = new Ray(SelfTransform.position, SelfTransform.forward);

@@ -12,10 +12,10 @@ public class TPSA_AI_ZombieWeaponAttack : MonoBehaviour
 
     void OnCollisionEnter(Collision collision)
     {
-        int i = collision.collider.gameObject.layer;
+        int layer = collision.collider.gameObject.layer;
 
         // Verify if this weapon collider collided with the desired target (the player)
-        if (hitLayer.value == (hitLayer.value | (1 << i)) && collision.collider.gameObject.tag == "Player")
+        if (hitLayer.value == (hitLayer.value | (1 << layer)) && collision.collider.gameObject.tag == "Player")
         {
             TZmb.hitPlayer = true;
             TZmb.Attack(collision.gameObject);
@@ -24,10 +24,10 @@ public class TPSA_AI_ZombieWeaponAttack : MonoBehaviour
     
     void OnCollisionExit(Collision collision)
     {
-        int i = collision.collider.gameObject.layer;
+        int layer = collision.collider.gameObject.layer;
 
         // Verify if this weapon collider collided with the desired target (the player)
-        if (hitLayer.value == (hitLayer.value | (1 << i)) && collision.collider.gameObject.tag == "Player")
+        if (hitLayer.value == (hitLayer.value | (1 << layer)) && collision.collider.gameObject.tag == "Player")
         {
             TZmb.hitPlayer = false;
         }

@@ -40,9 +40,9 @@ public class TPSA_FootstepsSounds : MonoBehaviour
     {
         if (CanPlay && Time.time > lastTime)
         {
-            int i = col.gameObject.layer;
+            int layer = col.gameObject.layer;
             
-            if (hitLayer.value == (hitLayer.value | (1 << i)))
+            if (hitLayer.value == (hitLayer.value | (1 << layer)))
             {
                 lastTime = Time.time + 0.5f; 
                 FootStrike(col.tag);

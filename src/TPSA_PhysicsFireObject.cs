@@ -30,8 +30,8 @@ public class TPSA_PhysicsFireObject : MonoBehaviour
     {
         if (!impactStarted)
         {
-            int i = collision.collider.gameObject.layer;
-            if ((this.CheckLayer.value & 1 << i) == 1 << i)
+            int layer = collision.collider.gameObject.layer;
+            if ((this.CheckLayer.value & 1 << layer) == 1 << layer)
             {
                 impactStarted = true;
                 impactReaction();

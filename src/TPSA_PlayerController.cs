@@ -805,25 +805,25 @@ public class TPSA_PlayerController : MonoBehaviour
 		Vector3 startRay2 = PTransform.position + -PTransform.right * 0.9f;
 		startRay2.y += 0.8f;
 
-		bool newHit = false;
+		bool reachedLimit = false;
 		RaycastHit hit;
 		if (!Physics.Raycast(startRay, PTransform.forward, out hit, 1.0f)) {
-			newHit = true;
+			reachedLimit = true;
 			PAnimator.SetFloat("HorizontalSpeed", 0f, 1f, Time.deltaTime);
 			PAnimator.SetInteger("CoverSide", 1);
 
 			if (CurrentHorizontalSpeed < -0.05f) {
-				newHit = false;
+				reachedLimit = false;
 			}
 		} 
 
 		if (!Physics.Raycast(startRay2, PTransform.forward, out hit, 1.0f)) {
-			newHit = true;
+			reachedLimit = true;
 			PAnimator.SetFloat("HorizontalSpeed", 0f, 1f, Time.deltaTime);
 			PAnimator.SetInteger("CoverSide", -1);
 
 			if (CurrentHorizontalSpeed > 0.05f) {
-				newHit = false;
+				reachedLimit = false;
 			}
 		} 
 
@@ -840,11 +840,11 @@ public class TPSA_PlayerController : MonoBehaviour
 		}
 
 		//check if safe or there is a wall
-		if (!newHit) {
+		if (!reachedLimit) {
 			PAnimator.SetInteger("CoverSide", 0);
 		}
 
-		reachCoverLimit = newHit;
+		reachCoverLimit = reachedLimit;
 	}
 
 	public void ReloadWeapon()
@@ -915,18 +915,18 @@ public class TPSA_PlayerController : MonoBehaviour
 		PredictionLine.SetVertexCount(  180 );
 		Vector3 start = PCamera.LookAt.position;
 		for ( int i = 0; i < 180; i++ ) {
-			Vector3 time = GetTrajectoryPoint(PCamera.LookAt.position, startingVelocity, i, 1.0f, new Vector3(0.0f, -9.8f, 0.0f));
-			Vector3 ray = time - start;
+			Vector3 point = GetTrajectoryPoint(PCamera.LookAt.position, startingVelocity, i, 1.0f, new Vector3(0.0f, -9.8f, 0.0f));
+			Vector3 ray = point - start;
 			ray.Normalize();
-			float dist = Vector3.Distance(time, start);
+			float dist = Vector3.Distance(point, start);
 			RaycastHit raycastHit = new RaycastHit();
 			if (Physics.Raycast(start, ray, out raycastHit, dist)) {
 				PredictionLine.SetPosition(i, raycastHit.point);
 				PredictionLine.SetVertexCount(  i + 1 );
 				break;
 			} else {				
-				start = time;
-				PredictionLine.SetPosition(i, time);
+				start = point;
+				PredictionLine.SetPosition(i, point);
 			}
 		}
 	}
@@ -951,9 +951,7 @@ public class TPSA_PlayerController : MonoBehaviour
 		float physicsFramesPerSecond = Mathf.Ceil(1.0f / physicsFrameTime);
 		float timestep = lob * physicsFramesPerSecond;
 		Vector3 stepGravity = physicsFrameTime * physicsFrameTime * gravity;
-		Vector3 result = targetPosition;
-		Vector3 CS1 = startingPosition;
-		Vector3 velocity = (CS1 + ((timestep * timestep + timestep) * stepGravity) / 2 - result) * (-1) / timestep;
+		Vector3 velocity = (startingPosition + ((timestep * timestep + timestep) * stepGravity) / 2 - targetPosition) * (-1) / timestep;
 		velocity /= physicsFrameTime;
 		return velocity;
 	}
@@ -978,12 +976,12 @@ public class TPSA_PlayerController : MonoBehaviour
 			}
 
 			if ( CurrentSpeed > 0.4f ) {
-				GameObject gm = ((Component)hit.collider).gameObject;
-				if (gm == null) {
+				GameObject hitObject = hit.collider.gameObject;
+				if (hitObject == null) {
 					return;
 				}
 
-				obj = ((Component)hit.collider).gameObject.GetComponent<TPSA_PushObject>();
+				obj = hit.collider.gameObject.GetComponent<TPSA_PushObject>();
 				
 				if (obj != null) {
 					if ( PRigidBody.velocity.magnitude <= 0.9f ) {
@@ -1147,7 +1145,7 @@ public class TPSA_PlayerController : MonoBehaviour
 				return false;
 			}
 
-			TPSA_JumpObject obj = ((Component)jumpHit.transform).GetComponent<TPSA_JumpObject>();
+			TPSA_JumpObject obj = jumpHit.transform.GetComponent<TPSA_JumpObject>();
 			
 			if (obj == null) {
 				return false;
@@ -1160,8 +1158,7 @@ public class TPSA_PlayerController : MonoBehaviour
 			if ( jType.Length > 1 ) {
 				// Calcula a height para o step up e over para que
 				// quando o player ted colider não suba mais do que o necessário
-				Transform t					= jumpHit.transform;
-				float stepHeight			= t.lossyScale.y / 2;
+				float stepHeight			= jumpHit.transform.lossyScale.y / 2;
 				jumpHeight					= halfScale - stepHeight;
 				jumpHeight					= PTransform.position.y + jumpHeight;
 
@@ -1312,10 +1309,10 @@ public class TPSA_PlayerController : MonoBehaviour
 					PWController.DeactivateAllWeapons();
 					PWController.PickUpWeapon(objectToPickup.Id);
 					PInventory.AddWeapon(objectToPickup.Id, objectToPickup.Description, objectToPickup.Texture, string.Empty);
-					Destroy(((Component)objectToPickup).gameObject);
+					Destroy(objectToPickup.gameObject);
 				} else if (objectToPickup != null) {
 					if (objectToPickup.Type == TPSA_Object.Type.BulletBox) {
-						TPSA_WeaponConfig cWeap = PWController.SelectWeaponByType(objectToPickup.BulletType);
+						TPSA_WeaponConfig cWeap = PWController.GetWeaponByType(objectToPickup.BulletType);
 						if (cWeap != null) {
 							PInventory.AddItem(objectToPickup.Name, cWeap.WeaponId, TPSA_Object.Type.BulletBox, objectToPickup.Description, objectToPickup.Quantity, objectToPickup.Texture, true);
 							cWeap = null;
@@ -1323,7 +1320,7 @@ public class TPSA_PlayerController : MonoBehaviour
 					} else {
 						PInventory.AddItem(objectToPickup.Name, objectToPickup.Id, objectToPickup.Type, objectToPickup.Description, objectToPickup.Quantity, objectToPickup.Texture, true);
 					}
-					Destroy(((Component)objectToPickup).gameObject);
+					Destroy(objectToPickup.gameObject);
 				}
 				
 				CanPickup					 = false;
@@ -1426,22 +1423,20 @@ public class TPSA_PlayerController : MonoBehaviour
 	}
 
 	int currentStateInfoTag(int layer) {
-		int t = PAnimator.GetCurrentAnimatorStateInfo(layer).tagHash;
-		return t;
+		return PAnimator.GetCurrentAnimatorStateInfo(layer).tagHash;
 	}
 
 	float currentAnimationTime(int layer) {
-		float t = PAnimator.GetCurrentAnimatorStateInfo(layer).normalizedTime;
-		return t;
+		return PAnimator.GetCurrentAnimatorStateInfo(layer).normalizedTime;
 	}
 	#endregion
 	
 	#region Public Interface Functions
 	
-	public void HitEnemyWithMelee(GameObject gm, RaycastHit hit)
+	public void HitEnemyWithMelee(GameObject hitObject, RaycastHit hit)
 	{
 		if ( IsAttacking || currentStateInfoTag(0) == AttackHashTag && !PAnimator.IsInTransition(0) ) {
-			PWController.MeleeAttack(gm, hit);
+			PWController.MeleeAttack(hitObject, hit);
 		}
 	}
 	

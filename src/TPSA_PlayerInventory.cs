@@ -48,11 +48,11 @@ public class TPSA_PlayerInventory : MonoBehaviour {
         selectedTransform = SelectedSlotPrefab.transform;
     }
 
-    void ActivatePanels(bool yes)
+    void ActivatePanels(bool active)
     {
-        LeftUpPanel.SetActive(yes);
-        LeftDownPanel.SetActive(yes);
-        RightUpPanel.SetActive(yes);
+        LeftUpPanel.SetActive(active);
+        LeftDownPanel.SetActive(active);
+        RightUpPanel.SetActive(active);
     }
 
     void Update()
@@ -537,7 +537,7 @@ public class TPSA_PlayerInventory : MonoBehaviour {
     /// </summary>
     /// <param name="pos"></param>
     /// <returns></returns>
-    public TPSA_InventoryItem GetIInventorytemByPosition(int pos, bool weapon = false)
+    public TPSA_InventoryItem GetIInventoryItemByPosition(int pos, bool weapon = false)
     {
         if (!weapon)
         {
@@ -564,11 +564,11 @@ public class TPSA_PlayerInventory : MonoBehaviour {
     /// <returns></returns>
     public TPSA_InventoryItem GetIInventoryItemByType(TPSA_Object.Type type, int id = 0)
     {
-        int list = Items.Count;
+        int itemCount = Items.Count;
         
-        if (list > 0)
+        if (itemCount > 0)
         {
-            for(int i= 0; i<list; i++)
+            for(int i= 0; i<itemCount; i++)
             {
                 if(id > 0)
                 {

@@ -11,17 +11,17 @@ public class TPSA_PlayerKeysController : MonoBehaviour
     /// <param name="id"></param>
     public TPSA_KeyConfig PickupKey(int qtd, int id)
     {
-        TPSA_KeyConfig k = new TPSA_KeyConfig();
+        TPSA_KeyConfig pickedKey = new TPSA_KeyConfig();
         foreach (var key in Keys)
         {
             if (key.KeyId == id)
             {
                 key.HasKey = true;
                 key.Quantity += qtd;
-                k = key;
+                pickedKey = key;
                 break;
             }
         }
-        return k;
+        return pickedKey;
     }
 }

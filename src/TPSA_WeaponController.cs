@@ -31,7 +31,7 @@ public class TPSA_WeaponController : MonoBehaviour
     private float fieldOfViewOriginal;
     private TPSA_InventoryItem inventoryItem;
 
-    private GameObject physicsObjects;
+    private GameObject physicsObject;
 
     void Start()
     {
@@ -96,9 +96,9 @@ public class TPSA_WeaponController : MonoBehaviour
 
     void FixedUpdate()
     {
-        if (physicsObjects != null && physicsObjects.activeSelf)
+        if (physicsObject != null && physicsObject.activeSelf)
         {
-            TPSA_PhysicsFireObject obj = physicsObjects.GetComponent<TPSA_PhysicsFireObject>();
+            TPSA_PhysicsFireObject obj = physicsObject.GetComponent<TPSA_PhysicsFireObject>();
             if (obj == null || CurrentSelectedWeapon == null)
             {
                 return;
@@ -178,17 +178,17 @@ public class TPSA_WeaponController : MonoBehaviour
         if (HasWeaponSelected())
         {
             int totalWeapons = Weapons.Length;
-            int weaponId = GetCurrentWeaponIndex();
-            int newWeaponId = weaponId + 1;
+            int weaponIndex = GetCurrentWeaponIndex();
+            int newWeaponIndex = weaponIndex + 1;
             DeactivateSelectedWeapon();
-            if (newWeaponId > totalWeapons - 1)
+            if (newWeaponIndex > totalWeapons - 1)
             {
                 DeactivateAllWeapons();
             }
             else
             {
                 bool playerHasNextWeapon = false;
-                for (int i = newWeaponId; i < totalWeapons; i++)
+                for (int i = newWeaponIndex; i < totalWeapons; i++)
                 {
                     if (Weapons[i].HasWeapon)
                     {
@@ -213,13 +213,13 @@ public class TPSA_WeaponController : MonoBehaviour
     {
         if (HasWeaponSelected())
         {
-            int weaponId = GetCurrentWeaponIndex();
-            int newWeaponId = weaponId - 1;
+            int weaponIndex = GetCurrentWeaponIndex();
+            int newWeaponIndex = weaponIndex - 1;
             DeactivateSelectedWeapon();
-            if (newWeaponId >= 0)
+            if (newWeaponIndex >= 0)
             {
                 bool playerHasNextWeapon = false;
-                for (int i = newWeaponId; i >= 0; i--)
+                for (int i = newWeaponIndex; i >= 0; i--)
                 {
                     if (Weapons[i].HasWeapon)
                     {
@@ -296,23 +296,22 @@ public class TPSA_WeaponController : MonoBehaviour
 
     public int GetCurrentWeaponIndex()
     {
-        int currentWeaponId = 0;
+        int currentWeaponIndex = 0;
         int totalWeapons = Weapons.Length;
         for (int i = 0; i < totalWeapons; i++)
         {
             if (Weapons[i].HasWeapon && Weapons[i].IsSelected)
             {
-                currentWeaponId = i;
+                currentWeaponIndex = i;
             }
         }
-        return currentWeaponId;
+        return currentWeaponIndex;
     }
 
     public bool HasAnyWeapon()
     {
         bool hasAnyWeapon = false;
-        int howManyWeapons = HowManyWeaponsPlayerHas();
-        if (howManyWeapons > 0)
+        if (HowManyWeaponsPlayerHas() > 0)
         {
             hasAnyWeapon = true;
         }
@@ -534,11 +533,11 @@ public class TPSA_WeaponController : MonoBehaviour
         return null;
     }
 
-    public TPSA_WeaponConfig SelectWeaponByType(TPSA_BulletType.Type tp)
+    public TPSA_WeaponConfig GetWeaponByType(TPSA_BulletType.Type bulletType)
     {
         foreach (var w in Weapons)
         {
-            if (w.BulletType == tp)
+            if (w.BulletType == bulletType)
             {
                 return w;
             }
@@ -561,7 +560,6 @@ public class TPSA_WeaponController : MonoBehaviour
         {
             if (hit.collider != null && hit.collider.tag != null && hit.collider.tag != string.Empty && hit.collider.tag != "Untagged")
             {
-                string tag = hit.collider.tag;
                 hasHit = true;
                 DistanceToTarget = Vector3.Distance(hit.point, PController.AimController.Character.position);
             }
@@ -593,18 +591,18 @@ public class TPSA_WeaponController : MonoBehaviour
         return impactP;
     }
 
-    public void MeleeAttack(GameObject gm, RaycastHit hit)
+    public void MeleeAttack(GameObject target, RaycastHit hit)
     {
         //send damage to object...
-        TPSA_Damage d = new TPSA_Damage();
-        d.hit = hit;
-        d.collider = gm.GetComponent<Collider>();
-        d.ray = new Ray();
-        d.Damage = CurrentSelectedWeapon.Damage;
-        d.Power = CurrentSelectedWeapon.Power;
-        gm.GetComponent<Collider>().SendMessageUpwards("ReceiveDamage", d, SendMessageOptions.DontRequireReceiver);
+        TPSA_Damage damage = new TPSA_Damage();
+        damage.hit = hit;
+        damage.collider = target.GetComponent<Collider>();
+        damage.ray = new Ray();
+        damage.Damage = CurrentSelectedWeapon.Damage;
+        damage.Power = CurrentSelectedWeapon.Power;
+        target.GetComponent<Collider>().SendMessageUpwards("ReceiveDamage", damage, SendMessageOptions.DontRequireReceiver);
 
-        GameObject particle = TPSA_HitParticle.Instance.SelectHitParticle(gm.GetComponent<Collider>().tag);
+        GameObject particle = TPSA_HitParticle.Instance.SelectHitParticle(target.GetComponent<Collider>().tag);
         if (particle != null)
         {
             InstantiateParticle(hit, particle);
@@ -650,14 +648,14 @@ public class TPSA_WeaponController : MonoBehaviour
                         lastTimePlayedHit = Time.time + 0.3f;
                         TPSA_Utils.PlaySoundAtPosition(TPSA_Sounds.Instance.SelectHitAudio(hit.collider.tag), hit.point, 1f, hit.transform, 1.6f);
                     }
-                    TPSA_Damage d = new TPSA_Damage();
-                    d.hit = hit;
-                    d.collider = hit.collider;
-                    d.ray = ray;
-                    d.Damage = CurrentSelectedWeapon.Damage;
-                    d.Power = CurrentSelectedWeapon.Power;
+                    TPSA_Damage damage = new TPSA_Damage();
+                    damage.hit = hit;
+                    damage.collider = hit.collider;
+                    damage.ray = ray;
+                    damage.Damage = CurrentSelectedWeapon.Damage;
+                    damage.Power = CurrentSelectedWeapon.Power;
                     //send damage to object...
-                    hit.collider.SendMessageUpwards("ReceiveDamage", d, SendMessageOptions.DontRequireReceiver);
+                    hit.collider.SendMessageUpwards("ReceiveDamage", damage, SendMessageOptions.DontRequireReceiver);
                     particle = null;
                 }
             }
@@ -669,45 +667,45 @@ public class TPSA_WeaponController : MonoBehaviour
         if (CurrentSelectedWeapon.PhysicsFireObject != null && CurrentSelectedWeapon.PhysicsFireObjectPosition != null)
         {
             // Damage information...
-            TPSA_Damage d = new TPSA_Damage();
-            d.hit = new RaycastHit();
-            d.collider = null;
-            d.ray = new Ray();
-            d.Damage = CurrentSelectedWeapon.Damage;
-            d.Power = CurrentSelectedWeapon.Power;
+            TPSA_Damage damage = new TPSA_Damage();
+            damage.hit = new RaycastHit();
+            damage.collider = null;
+            damage.ray = new Ray();
+            damage.Damage = CurrentSelectedWeapon.Damage;
+            damage.Power = CurrentSelectedWeapon.Power;
 
             RaycastHit hit;
             Ray ray = PController.PCamera.CameraObject.ViewportPointToRay(new Vector3(0.5f + UnityEngine.Random.Range(-CurrentSelectedWeapon.Accuracy, CurrentSelectedWeapon.Accuracy), 0.5f + UnityEngine.Random.Range(-CurrentSelectedWeapon.Accuracy, CurrentSelectedWeapon.Accuracy),0f));
             Physics.Raycast(ray, out hit, CurrentSelectedWeapon.ShootRange);
-            GameObject gm = (GameObject)Instantiate(CurrentSelectedWeapon.PhysicsFireObject, CurrentSelectedWeapon.PhysicsFireObjectPosition.position, CurrentSelectedWeapon.PhysicsFireObjectPosition.rotation);
-            TPSA_PhysicsFireObject fireObjectScript = gm.GetComponent<TPSA_PhysicsFireObject>();
-            fireObjectScript.DamageInformation = d;
-            Rigidbody rg = gm.GetComponent<Rigidbody>();
+            GameObject projectile = (GameObject)Instantiate(CurrentSelectedWeapon.PhysicsFireObject, CurrentSelectedWeapon.PhysicsFireObjectPosition.position, CurrentSelectedWeapon.PhysicsFireObjectPosition.rotation);
+            TPSA_PhysicsFireObject fireObjectScript = projectile.GetComponent<TPSA_PhysicsFireObject>();
+            fireObjectScript.DamageInformation = damage;
+            Rigidbody rg = projectile.GetComponent<Rigidbody>();
             rg.isKinematic = false;
             rg.GetComponent<Collider>().isTrigger = false;
 
-            physicsObjects = gm;
+            physicsObject = projectile;
         }
     }
 
     void TrajectoryFire()
     {
-        TPSA_Damage d = new TPSA_Damage();
-        d.hit = new RaycastHit();
-        d.collider = null;
-        d.ray = new Ray();
-        d.Damage = CurrentSelectedWeapon.Damage;
-        d.Power = CurrentSelectedWeapon.Power;
+        TPSA_Damage damage = new TPSA_Damage();
+        damage.hit = new RaycastHit();
+        damage.collider = null;
+        damage.ray = new Ray();
+        damage.Damage = CurrentSelectedWeapon.Damage;
+        damage.Power = CurrentSelectedWeapon.Power;
          
         
-        GameObject gm = (GameObject)Instantiate(CurrentSelectedWeapon.PhysicsFireObject, CurrentSelectedWeapon.PhysicsFireObjectPosition.position, CurrentSelectedWeapon.PhysicsFireObjectPosition.rotation);
-        TPSA_PhysicsFireObject fireObjectScript = gm.GetComponent<TPSA_PhysicsFireObject>();
-        fireObjectScript.DamageInformation = d;
-        Rigidbody rg = gm.GetComponent<Rigidbody>();
+        GameObject projectile = (GameObject)Instantiate(CurrentSelectedWeapon.PhysicsFireObject, CurrentSelectedWeapon.PhysicsFireObjectPosition.position, CurrentSelectedWeapon.PhysicsFireObjectPosition.rotation);
+        TPSA_PhysicsFireObject fireObjectScript = projectile.GetComponent<TPSA_PhysicsFireObject>();
+        fireObjectScript.DamageInformation = damage;
+        Rigidbody rg = projectile.GetComponent<Rigidbody>();
         rg.isKinematic = false;
         rg.GetComponent<Collider>().isTrigger = false;
-        rg.GetComponent<Rigidbody>().velocity = Vector3.zero;
+        rg.velocity = Vector3.zero;
         
-        rg.GetComponent<Rigidbody>().AddForce(PController.GetStartingVelocity(), ForceMode.Impulse);
+        rg.AddForce(PController.GetStartingVelocity(), ForceMode.Impulse);
     }
 }
