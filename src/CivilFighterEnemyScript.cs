@@ -66,8 +66,7 @@ public class CivilFighterEnemyScript : MonoBehaviour
     public bool hoMoveCheck;
     void Start()
     {
-        GameObject target = GameObject.FindGameObjectWithTag(targetTag);
-        this.target = target.transform;
+        target = GameObject.FindGameObjectWithTag(targetTag).transform;
         MoveCompleted = true;
 		// MoveEnemyRandomly picks every wander point relative to this spawn position, so the
 		// soldier never strays more than RandomMovementRange per axis from it.
@@ -136,7 +135,6 @@ public class CivilFighterEnemyScript : MonoBehaviour
 		SoldierFireTimer.Stop();
 		// Remembers the slot being left so it can be marked free once the new one is taken.
 		int prevIndex = heliPositionIndex;
-		int prevIndex2 = heliPositionIndex;
 
 		// The integer overload excludes the maximum, so with 4 slots this picks 0 to 3.
 		heliPositionIndex = UnityEngine.Random.Range(0,heliPositionsDictionary.Count);
@@ -175,7 +173,6 @@ public class CivilFighterEnemyScript : MonoBehaviour
 		Vector3 randomPos = EnemyFirstPosition;
 		randomPos.x += rx;
 		randomPos.z += rz;
-		float distFactor = Vector3.Distance (EnemyFirstPosition, randomPos);
 		gameObject.transform.LookAt (randomPos);
 				
 		// A speed (rather than a time) makes the walk duration grow with distance, and the walk
@@ -192,9 +189,9 @@ public class CivilFighterEnemyScript : MonoBehaviour
 		// Each timer gets its own instance of prefab_timer, so the fire and blood timers run
 		// independently.
 		GameObject timerObject = (GameObject) Instantiate (prefab_timer, Vector3.zero, Quaternion.identity);
-		Timer t = timerObject.GetComponent<Timer> ();
-		t.SetTimeDuration (delay_);
+		Timer timer = timerObject.GetComponent<Timer> ();
+		timer.SetTimeDuration (delay_);
 		
-		return t;
+		return timer;
 	}
 }

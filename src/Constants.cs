@@ -42,7 +42,7 @@ public class Constants : MonoBehaviour
     public static float playerHealthFactor = 4.0f;
 
     public static bool isDied = false;
-    public static int i = 0;
+    public static int nextFiringSoldierIndex = 0;
     public static bool isGameOver = false;
     public static bool IsLevelCompleted = false;
     public static bool isGamePaused = false;

@@ -41,7 +41,7 @@ public class EnemyMovementScript : MonoBehaviour {
 	public Transform target;
 	public int moveSpeed;
 	public int rotationSpeed;
-	int i;
+	int initialMoveCount;
 	public  bool MoveCompleted;
 	public bool HitBullet ;
 	public bool level5hitCheck = true;
@@ -80,8 +80,8 @@ public class EnemyMovementScript : MonoBehaviour {
 		if (isStartFiring) {
 			MoveCompleted = false;
 			if (!isDestroyed) {
-				if (i == 0) {
-					i++;
+				if (initialMoveCount == 0) {
+					initialMoveCount++;
 					
 					SoldierMoveToNextPosition ();
 				}
@@ -129,7 +129,6 @@ public class EnemyMovementScript : MonoBehaviour {
 		SoldierFireTimer.Stop ();
 		SoldierFireDurationTimer.Stop ();
 		int previousIndex = heliPositionIndex;
-		int existingIndex = heliPositionIndex;
 		heliPositionIndex = Random.Range (0, heliPositionsDictionary.Count);
 		while(heliPositionsDictionary[heliPositionIndex] != true)
 		{
@@ -154,7 +153,6 @@ public class EnemyMovementScript : MonoBehaviour {
 			Vector3 dest = EnemyFirstPosition;
 			dest.x = dest.x + rx;
 			dest.z = dest.z + rz;
-			float distance = Vector3.Distance(EnemyFirstPosition, dest);
 
 			gameObject.transform.LookAt(dest);
 			iTween.MoveTo(gameObject, iTween.Hash("position",dest, "EaseType", "linear","speed",1.0f, "oncomplete", "stopanimation"));

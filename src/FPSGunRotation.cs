@@ -32,7 +32,6 @@ public class FPSGunRotation : MonoBehaviour
                 // twice as far.
                 for (int i = 0; i < touchCount; i++)
                 {
-                    Touch touch = Input.GetTouch(i);
                     // For example, a 20-pixel upward drag adds 10 degrees at sensitivity 0.5;
                     // negating it next turns an upward drag into an upward tilt.
                     rotationY += Input.GetTouch(i).deltaPosition.y * sensitivityY;

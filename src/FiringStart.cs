@@ -22,9 +22,9 @@ public class FiringStart : MonoBehaviour {
 		yield return new WaitForSeconds(3f);
 		GameObject.Find("CameraPrisoner1").SetActive(false);
 		enemyList2 = GameObject.FindGameObjectsWithTag("EnemySoldier2");
-		 if (Constants.i < enemyList2.Length && !enemyList2[Constants.i].GetComponent<CivilFighterEnemyScript>().isStartFiring) {
-			enemyList2[Constants.i].GetComponent<CivilFighterEnemyScript>().isStartFiring = true;
-			Constants.i++;
+		 if (Constants.nextFiringSoldierIndex < enemyList2.Length && !enemyList2[Constants.nextFiringSoldierIndex].GetComponent<CivilFighterEnemyScript>().isStartFiring) {
+			enemyList2[Constants.nextFiringSoldierIndex].GetComponent<CivilFighterEnemyScript>().isStartFiring = true;
+			Constants.nextFiringSoldierIndex++;
 		}
 	}
 }

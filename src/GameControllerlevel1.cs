@@ -475,8 +475,8 @@ public class GameControllerlevel1 : MonoBehaviour {
 
     public void StartNewWaveAnimation()
     {
-        GameObject objj = GameObject.Find("LevelCompleteLayer");
-		iTween.MoveBy (objj, iTween.Hash("y",-6.0f,"easeType","easeInOutExpo","loopType","none","delay",1.2f,
+        GameObject levelCompleteLayer = GameObject.Find("LevelCompleteLayer");
+		iTween.MoveBy (levelCompleteLayer, iTween.Hash("y",-6.0f,"easeType","easeInOutExpo","loopType","none","delay",1.2f,
 			"oncomplete", "StopGame", "oncompletetarget", this.transform.gameObject));
     }
 

@@ -73,13 +73,13 @@ public class GunFireScriptSniper : MonoBehaviour
 
 		
 		
-		float toReturnArrowX = Screen.width /2;
-		float toReturnArrowY = Screen.height /2;
+		float screenCenterX = Screen.width /2;
+		float screenCenterY = Screen.height /2;
 
-		Ray ray1 = PlayerCamera.ScreenPointToRay (new Vector3 (toReturnArrowX, toReturnArrowY, 0));
-		Debug.DrawRay (ray1.origin, ray1.direction * 1000, Color.yellow);
+		Ray ray = PlayerCamera.ScreenPointToRay (new Vector3 (screenCenterX, screenCenterY, 0));
+		Debug.DrawRay (ray.origin, ray.direction * 1000, Color.yellow);
 
-		if (Physics.Raycast (ray1, out hit)) 
+		if (Physics.Raycast (ray, out hit)) 
 		{
 
                         if (hit.collider.tag == "EnemySoldierHead")
@@ -134,8 +134,8 @@ public class GunFireScriptSniper : MonoBehaviour
                 explosionPos = hit.collider.gameObject.GetComponentInParent<EnemySoldierTowers>().gameObject.transform.position;
 
                
-                GameObject Enemyy = (GameObject)Instantiate(BloodSplatter, hit.point, transform.rotation);
-                Destroy(Enemyy, 0.3f);   
+                GameObject splatter = (GameObject)Instantiate(BloodSplatter, hit.point, transform.rotation);
+                Destroy(splatter, 0.3f);   
 
        
             
@@ -178,8 +178,8 @@ public class GunFireScriptSniper : MonoBehaviour
             else if (hit.collider.tag == "EnemySoldierTowers")
             {
                 
-                GameObject Enemyy = (GameObject)Instantiate(BloodSplatter, hit.point, transform.rotation);
-                Destroy(Enemyy, 0.3f);
+                GameObject splatter = (GameObject)Instantiate(BloodSplatter, hit.point, transform.rotation);
+                Destroy(splatter, 0.3f);
 
                 Debug.Log("In colliding Enemy Soldier Body M9");
                 hit.collider.gameObject.GetComponentInParent<EnemySoldierTowers>().SoldierHealth -= Constants.PlayerBulletFactorSniperGun;
@@ -222,8 +222,8 @@ public class GunFireScriptSniper : MonoBehaviour
 
                     }
 
-                    GameObject Enemyy = (GameObject)Instantiate(BloodSplatter, hit.point, transform.rotation);
-                    Destroy(Enemyy, 0.3f);
+                    GameObject splatter = (GameObject)Instantiate(BloodSplatter, hit.point, transform.rotation);
+                    Destroy(splatter, 0.3f);
 
                     hit.collider.gameObject.GetComponentInParent<EnemySoldierScript>().playDeathAnim();
                     Invoke("playButttonsActive",2.5f);
@@ -239,10 +239,10 @@ public class GunFireScriptSniper : MonoBehaviour
 			{         
 				
 				
-					GameObject EnemyHoles = (GameObject)Instantiate(HolesPrefab, hit.point, transform.rotation);
-					GameObject EnemyHoles1 = (GameObject)Instantiate(HolesPrefab1, hit.point, transform.rotation);
-					Destroy(EnemyHoles,3f);
-					Destroy(EnemyHoles1,3f);
+					GameObject bulletHole = (GameObject)Instantiate(HolesPrefab, hit.point, transform.rotation);
+					GameObject bulletHole1 = (GameObject)Instantiate(HolesPrefab1, hit.point, transform.rotation);
+					Destroy(bulletHole,3f);
+					Destroy(bulletHole1,3f);
 
 			}
 

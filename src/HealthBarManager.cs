@@ -9,7 +9,7 @@ public class HealthBarManager : MonoBehaviour {
 
 	private Renderer renderer;
 	public GameObject HealthBar;
-	private ENEMY_TYPE eneyTYpe;
+	private ENEMY_TYPE enemyType;
 	void Start () {
 		renderer = gameObject.GetComponent<Renderer> ();
 	}
@@ -28,7 +28,7 @@ public class HealthBarManager : MonoBehaviour {
 	}
 
 	void ManageHealthBarSoldierBullet() {
-		eneyTYpe = ENEMY_TYPE.ENEMY_SOLDIER;
+		enemyType = ENEMY_TYPE.ENEMY_SOLDIER;
 		ManageHealthBar ();
 	}
 

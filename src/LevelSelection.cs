@@ -28,14 +28,14 @@ public class LevelSelection : MonoBehaviour
 
 		levelDisplay = PlayerPrefs.GetInt (Constants.PLAYER_PREF_LEVELS_UNLOCKED);
 
-		Constants.levelid = (int)(levelDisplay);
+		Constants.levelid = levelDisplay;
 
 		Debug.Log ("player"+Constants.levelid);
 
 		Debug.Log (levelDisplay);
 
 		if (levelDisplay > 0){
-			((Image)sp).GetComponent<Image>().overrideSprite = Levels [levelDisplay - 1];
+			sp.GetComponent<Image>().overrideSprite = Levels [levelDisplay - 1];
 
 			LevelNo.text = "Level  " +Constants.levelid.ToString();
 		}
@@ -57,7 +57,7 @@ public class LevelSelection : MonoBehaviour
 	public void GamePlay ()
 	{
 		
-		((Image)sp).gameObject.SetActive (false);
+		sp.gameObject.SetActive (false);
 		loadingIMg.SetActive (true);
 		StartCoroutine(Loading());
 
@@ -76,7 +76,7 @@ public class LevelSelection : MonoBehaviour
 		Constants.levelid--;
 		LevelNo.text = "Level  " +Constants.levelid.ToString();
 		
-		((Image)sp).GetComponent<Image> ().overrideSprite = Levels [Constants.levelid - 1];
+		sp.GetComponent<Image> ().overrideSprite = Levels [Constants.levelid - 1];
 
 
 
@@ -89,7 +89,7 @@ public class LevelSelection : MonoBehaviour
 		LevelNo.text = "Level  " +Constants.levelid.ToString();
 		
 		
-		((Image)sp).GetComponent<Image> ().overrideSprite = Levels [Constants.levelid - 1];
+		sp.GetComponent<Image> ().overrideSprite = Levels [Constants.levelid - 1];
 
 
 

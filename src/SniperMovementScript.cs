@@ -59,8 +59,6 @@ public class SniperMovementScript : MonoBehaviour {
 			MoveTo.x = MoveTo.x + rx;
 			MoveTo.z = MoveTo.z + rz;
 			
-			float dist = Vector3.Distance (EnemyFirstPosition, MoveTo);
-			
 			this.gameObject.transform.LookAt(MoveTo);
 			// When the move ends, iTween calls stopanimation by name on this object; at speed 1 a
 			// one-unit step takes about a second.

@@ -21,8 +21,7 @@ public class TimeManagerScript : MonoBehaviour {
 				Constants.targetTime -= Time.deltaTime;
 			}
 			
-			string textDisplay = ToHourseMinutesSeconds (Constants.targetTime);
-			TimeText.text = textDisplay;
+			TimeText.text = ToClockMinutesSeconds (Constants.targetTime);
 		}	
 	}
 
@@ -30,15 +29,10 @@ public class TimeManagerScript : MonoBehaviour {
 	/// Gives whole minutes and seconds, for example 125.7 becomes "02:05": 125.7 % 60 is 5.7, and
 	/// (int)125.7 / 60 is 2, because the cast applies before the division.
 	/// </summary>
-	string ToHourseMinutesSeconds(float seconds){
-		float vals = (seconds ) %60;
-		float ff = vals * 1000;
-		ff = ff%100; 
+	string ToClockMinutesSeconds(float seconds){
+		float secondsPart = (seconds ) %60;
 		int minutes = (int)seconds / 60;
-		int hours = minutes / 60;
-		string t = " ";
-		t = ":";
-		return ToDualDigit(minutes) + ":" + ToDualDigit ((int)vals);
+		return ToDualDigit(minutes) + ":" + ToDualDigit ((int)secondsPart);
 	}
 
 	/// <summary>
@@ -46,15 +40,10 @@ public class TimeManagerScript : MonoBehaviour {
 	/// example 120 gives "02Minutes".
 	/// </summary>
 	string ToMinutesSeconds(float seconds){
-		float vals = (seconds) %60;
-		float ff = vals * 1000;
-		ff = ff%100; 
+		float secondsPart = (seconds) %60;
 		int minutes = (int)seconds / 60;
-		int hours = minutes / 60;
-		string t = " ";
-		t = ":";
-		if(!(ToDualDigit ((int)vals)).Equals("00")) {
-			return ToDualDigit(minutes) + "Min, " + ToDualDigit ((int)vals) + "Sec";   
+		if(!(ToDualDigit ((int)secondsPart)).Equals("00")) {
+			return ToDualDigit(minutes) + "Min, " + ToDualDigit ((int)secondsPart) + "Sec";   
 		}
 		return ToDualDigit(minutes) + "Minutes";
 	}

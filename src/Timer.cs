@@ -53,22 +53,22 @@ public class Timer : MonoBehaviour
 
 	}
 	
-	public void SetTimeDuration(float t) {
-		timeDelay = t;
+	public void SetTimeDuration(float duration) {
+		timeDelay = duration;
 	}
 	/// <summary>
 	/// Moves the start mark later, shortening elapsed time; once it passes the current time, the
 	/// timer resets and stops.
 	/// </summary>
-	public void Increment(float t)
+	public void Increment(float amount)
 	{
-		this.start += t;
+		this.start += amount;
 		if(this.start > Time.timeSinceLevelLoad)
 			this.reset();
 	}
-	public void Decrement(float t)
+	public void Decrement(float amount)
 	{
-		this.start -= t;
+		this.start -= amount;
 		if(this.start < 0)
 			this.reset();
 	}

@@ -59,7 +59,7 @@ public class ZoomButtonScript : MonoBehaviour {
 						Constants.isGameZoom = false;
 						CrossHairLarge.SetActive(false);
 						CrossHairSmall.SetActive(true);
-						zoom = 60;
+						zoom = normal;
 					}
 				}
 
